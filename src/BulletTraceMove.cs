@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// 追踪敌人
+/// </summary>
+public class BulletTraceMove : BulletBaseMove
+{
+    void Start()
+    {
+    }
+
+    private void Update()
+    {
+        Vector2 v2 = aEnemy.GetPos() - new Vector2(transform.position.x, transform.position.y);
+        float f = Vector2.SignedAngle(PublicConst.Right,v2);
+        this.transform.rotation = Quaternion.Euler(new Vector3(0, 0, f));
+        Vector3 v = Vector3.right * fSpeed * PublicConst.fDeltaTime;
+        this.transform.Translate(v, Space.Self);
+    }
+}

@@ -1,0 +1,40 @@
+/*
+ * Builds the player's data and, during Init, takes the selected player skills from AllSkillData
+ * and adds the self buffs of every passive skill to the player once at start.
+ */
+using UnityEngine;
+
+public class PlayerData : BaseData
+{
+    public PlayerControl m_aPlayerControl;
+    public PlayerData(ControlBase aControlBase) : base(aControlBase)
+    {
+        m_aPlayerControl = m_aControl as PlayerControl;
+    }
+
+    public override void Init()
+    {
+        base.Init();
+        InitSkillData();
+    }
+
+    void InitSkillData()
+    {
+        m_ltSkillData = Singleton<AllSkillData>.Instance.SelectPlayerSkill;
+
+        foreach (SkillData a in m_ltSkillData)
+        {
+            // Null entries are skipped; only skills with m_bInitiative false add buffs here.
+            if(a != null&&!a.m_bInitiative)
+            {
+                foreach (BuffDataBase bff in a.arrSelfBaseBuff)
+                {
+                    BaseBuff aBuff = new BaseBuff(bff);
+                    m_aPlayerControl.AddBuff(aBuff);
+                }
+            }
+
+        }
+
+    }
+}
