@@ -8,7 +8,7 @@ public class BaseBuff
 
     public int m_nBuffId;
 
-    public T_TargetType m_eOwn = T_TargetType.Enemy;
+    public T_TargetType m_eOwn = T_TargetType.E_Other;
     public int m_nOwnId = 0;
     public BuffDataBase m_aBuffData;
     public bool m_bActive = true;

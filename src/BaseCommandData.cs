@@ -93,8 +93,8 @@ public class Cmd_ShowHurtValue : BaseCommandData
 {
 	public enum HurtType
 	{
-		E_Sub,//减法
-		E_Cit,//暴击
+		E_Normal,//减法
+		E_Crit,//暴击
 		E_Add,//加血
 		E_Spe//其他特殊的
 	}

@@ -1,4 +1,3 @@
-using EnumUtils;
 
 using System.Collections.Generic;
 using System.Linq;
@@ -347,7 +346,7 @@ public class BaseData
             if (!tempBuff.bChangeBaseAttribute())
             {
                 float baseValue = 1;
-                if (tempBuff.m_aBuffData.m_eDependCharacterAttribute != T_BaseCharacterAttribute.Null)//对百分数相关，需要依赖原始属性；
+                if (tempBuff.m_aBuffData.m_eDependCharacterAttribute != T_BaseCharacterAttribute.E_None)//对百分数相关，需要依赖原始属性；
                 {
                     baseValue = GetBaseOrCurAttributeByType(tempBuff.m_aBuffData.m_eDependCharacterAttribute, true);//依赖原始属性值，依赖暴击倍率很重要
                 }

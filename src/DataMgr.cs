@@ -5,7 +5,6 @@
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
-using Spine.Unity;
 using LitJson;
 using UnityEngine.SceneManagement;
 using Cinemachine;

@@ -4,8 +4,6 @@
  * reads the save data and loads the Lobby scene. Each frame it ticks the command and UI managers.
  * Every 60 seconds TapDB is stopped and resumed one second later.
  */
-using Exceed;
-using Exceed.DataStructure;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -7,7 +7,6 @@
  * and arrow, and releasing the aim reports the direction with that skill's id. Damage numbers come
  * from a pool that refills when each number disables, and monster HP bars are tracked by id.
  */
-using Exceed.UI.KEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;

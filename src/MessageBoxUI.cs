@@ -3,8 +3,6 @@
  * from its view is wired back here. SetData must come before opening, because OnUIOpen copies the
  * stored text into the view. A click closes the box first and then runs the stored callback.
  */
-using Exceed.DataStructure;
-using Exceed.UI.KEngine;
 using System;
 using UnityEngine;
 internal class MessageBoxUI : UILogicBase

@@ -2,7 +2,6 @@
  * Floating monster health bar. Show places the bar 2 world units above the given point in canvas
  * space and sets its fill to current over max HP.
  */
-using Exceed.DataStructure;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@
  * Buff choice panel. InitData binds each offered buff to a button in order and sets the heading
  * from the level. A click passes the buff to SelectCallBack and then hides the panel.
  */
-using Exceed.DataStructure;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

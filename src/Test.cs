@@ -3,7 +3,6 @@
  * it again. sdInclineBox moves a point into a rotated box's local frame to get its signed
  * distance. The gradient helpers pick a direction from the corner region or the nearest face.
  */
-using Exceed.UI.KEngine;
 using System;
 using System.Collections.Concurrent;
 using UnityEngine;

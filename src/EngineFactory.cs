@@ -1,0 +1,13 @@
+/*
+ * 引擎层的全局对象：预制体实例池。
+ */
+public static class EngineFactory
+{
+    public static PrefabPool EnemyPool = new PrefabPool();
+
+    // 启动时换一个空池，丢掉上一局的实例
+    public static void Init()
+    {
+        EnemyPool = new PrefabPool();
+    }
+}

@@ -1,0 +1,35 @@
+/*
+ * 玩家移动状态：按摇杆方向和当前移动速度设置移动向量，并切换角色朝向动画。
+ */
+using UnityEngine;
+
+public class PlayerMoveState
+{
+    private PlayerControl m_aPlayer;
+
+    public PlayerMoveState(PlayerControl aPlayer)
+    {
+        m_aPlayer = aPlayer;
+    }
+
+    public void Tick(float fTime)
+    {
+        m_aPlayer.MoveVector = m_aPlayer.inputVector * m_aPlayer.m_aPlayerData.CurMoveSpeed;
+        SetDirection();
+    }
+
+    // 停止移动，播放站立动画
+    public void Stand()
+    {
+        m_aPlayer.MoveVector = Vector2.zero;
+        SetDirection();
+    }
+
+    private void SetDirection()
+    {
+        if (null != m_aPlayer.aCharacterRenderer)
+        {
+            m_aPlayer.aCharacterRenderer.SetDirection(m_aPlayer.MoveVector);
+        }
+    }
+}

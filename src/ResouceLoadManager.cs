@@ -1,0 +1,50 @@
+/*
+ * 资源加载：预制体实例经 EngineFactory.EnemyPool 回收复用，数据资源直接加载。
+ */
+using UnityEngine;
+
+public class ResouceLoadManager : Singleton<ResouceLoadManager>
+{
+    // 激活的实例：池里有空闲的就复用，否则新建
+    public GameObject LoadObj(string strPath)
+    {
+        GameObject obj = EngineFactory.EnemyPool.Spawn(strPath);
+        if (null != obj)
+        {
+            return obj;
+        }
+        GameObject aPrefab = Resources.Load<GameObject>(strPath);
+        if (null == aPrefab)
+        {
+            Debug.LogError("LoadObj: no prefab at " + strPath);
+            return null;
+        }
+        obj = Object.Instantiate(aPrefab);
+        obj.SetActive(true);
+        EngineFactory.EnemyPool.Register(obj, strPath);
+        return obj;
+    }
+
+    public T LoadNoInstance<T>(string strPath) where T : Object
+    {
+        return Resources.Load<T>(strPath);
+    }
+
+    public T[] LoadAllNoInstance<T>(string strPath) where T : Object
+    {
+        return Resources.LoadAll<T>(strPath);
+    }
+
+    // LoadObj 出来的放回池里，其他的直接销毁
+    public void DestroyObj(Transform aTransform)
+    {
+        if (null == aTransform)
+        {
+            return;
+        }
+        if (!EngineFactory.EnemyPool.Recycle(aTransform.gameObject))
+        {
+            Object.Destroy(aTransform.gameObject);
+        }
+    }
+}

@@ -1,0 +1,81 @@
+/*
+ * 界面逻辑基类：Init 注册到 UIManager 并添加监听；第一次 Open 时在对应层级下加载界面预制体。
+ */
+using UnityEngine;
+
+public class UILogicBase
+{
+    public E_UIWindow_Level m_eLevel;
+    public string UI_PATH;
+    public GameObject m_UIObj;
+
+    public virtual void Init()
+    {
+        Singleton<UIManager>.Instance.AddUI(this);
+        AddListener();
+    }
+
+    public virtual void Open()
+    {
+        if (null == m_UIObj)
+        {
+            m_UIObj = Singleton<ResouceLoadManager>.Instance.LoadObj(UI_PATH);
+            m_UIObj.transform.SetParent(Singleton<UIManager>.Instance.GetUILevelParent(m_eLevel), false);
+            InitLoadSucceeObj();
+        }
+        m_UIObj.SetActive(true);
+        UIDevBase aDev = m_UIObj.GetComponent<UIDevBase>();
+        if (null != aDev)
+        {
+            aDev.Open();
+        }
+        OnUIOpen();
+    }
+
+    public virtual void Close()
+    {
+        if (null == m_UIObj)
+        {
+            return;
+        }
+        UIDevBase aDev = m_UIObj.GetComponent<UIDevBase>();
+        if (null != aDev)
+        {
+            aDev.Close();
+        }
+        m_UIObj.SetActive(false);
+    }
+
+    // 界面预制体加载完成后调用一次，子类在此取界面组件
+    public virtual void InitLoadSucceeObj()
+    {
+    }
+
+    // 每次打开时调用
+    public virtual void OnUIOpen()
+    {
+    }
+
+    public virtual void Tick(float deltaTime)
+    {
+    }
+
+    public virtual void Release()
+    {
+        RemoveListener();
+        if (null != m_UIObj)
+        {
+            Object.Destroy(m_UIObj);
+            m_UIObj = null;
+        }
+        Singleton<UIManager>.Instance.RemoveUI(this);
+    }
+
+    protected virtual void AddListener()
+    {
+    }
+
+    protected virtual void RemoveListener()
+    {
+    }
+}
