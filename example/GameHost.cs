@@ -36,22 +36,17 @@ public class GameHost
         Application.persistentDataPath = dataDir;
         UnityEngine.Random.InitState(seed);
         EngineLoop.Reset();
-        Debug.OnLog = OnLog;
+        Debug.OnLog = Print;
         Scenes.Register();
         EngineLoop.LoadSceneNow("Main");
         EngineLoop.Step(Frame);
         StartLog = Take();
     }
 
-    void OnLog(string line)
+    void Print(string line)
     {
         m_aOut.AppendLine(line);
         Echo?.WriteLine(line);
-    }
-
-    void Print(string line)
-    {
-        OnLog(line);
     }
 
     string Take()
@@ -73,9 +68,9 @@ public class GameHost
     public string Execute(string commandLine)
     {
         m_aOut.Clear();
-        int hash = commandLine.IndexOf('#');
-        string[] a = (hash >= 0 ? commandLine.Substring(0, hash) : commandLine)
-            .Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        // A word starting with '#' starts a comment ("click Icon#2" is not one).
+        string[] a = commandLine.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)
+            .TakeWhile(w => !w.StartsWith("#")).ToArray();
         if (a.Length == 0)
         {
             return "";
@@ -189,7 +184,7 @@ public class GameHost
             Text text = o.GetComponent<Text>();
             if (On(text))
             {
-                Print(path + ": " + text.text);
+                Print(path + ": " + (text.text ?? "").Replace("\r", "").Replace("\n", "\\n"));
             }
             Slider slider = o.GetComponent<Slider>();
             if (On(slider))

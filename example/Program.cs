@@ -8,26 +8,18 @@ public static class Program
     {
         string dataDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".program-game");
         int seed = new Random().Next();
-        for (int i = 0; i + 1 < args.Length; i += 2)
+        for (int i = 0; i < args.Length; i += 2)
         {
-            if (args[i] == "--data")
+            string value = i + 1 < args.Length ? args[i + 1] : null;
+            if (args[i] == "--data" && value != null)
             {
-                dataDir = args[i + 1];
+                dataDir = value;
             }
-            else if (args[i] == "--seed")
-            {
-                seed = int.Parse(args[i + 1]);
-            }
-            else
+            else if (args[i] != "--seed" || !int.TryParse(value, out seed))
             {
                 Console.Error.WriteLine("usage: dotnet run --project example [-- --data DIR] [--seed N]");
                 return 2;
             }
-        }
-        if (args.Length % 2 != 0)
-        {
-            Console.Error.WriteLine("usage: dotnet run --project example [-- --data DIR] [--seed N]");
-            return 2;
         }
         Console.WriteLine("data " + Path.GetFullPath(dataDir) + ", seed " + seed + "; type help for the commands");
         GameHost host = new GameHost(dataDir, seed);

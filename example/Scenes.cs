@@ -41,7 +41,7 @@ public static class Scenes
         }
         Make("Hide", main.transform, "Hide");
         // The player skills unlocked on a first run.
-        main.AddComponent<Main>().ltInitOpenSkill = new List<int> { 101, 102 };
+        main.AddComponent<Main>().ltInitOpenSkill = new List<int> { 101, 102, 103, 104 };
         main.AddComponent<Test>();
     }
 

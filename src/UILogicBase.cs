@@ -65,6 +65,8 @@ public class UILogicBase
         RemoveListener();
         if (null != m_UIObj)
         {
+            // 先隐藏，销毁要到帧末才生效
+            m_UIObj.SetActive(false);
             Object.Destroy(m_UIObj);
             m_UIObj = null;
         }

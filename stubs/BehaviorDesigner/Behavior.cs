@@ -47,6 +47,7 @@ namespace BehaviorDesigner.Runtime
             else Debug.LogWarning("Behavior " + this.name + " has no variable " + name);
         }
 
+        private void OnDisable() { foreach (Task t in m_ltTask) t.Abort(); }
         public void Update()
         {
             if (!m_bEnabled || rootTask == null) return;

@@ -13,6 +13,7 @@ namespace BehaviorDesigner.Runtime.Tasks
     public abstract class Composite : ParentTask
     {
         private int m_nIndex;
+        internal override void Abort() { base.Abort(); m_nIndex = 0; }
 
         // Runs the children in order from where the last tick stopped; a child ending with stopOn ends the run.
         protected TaskStatus RunChildren(TaskStatus stopOn)

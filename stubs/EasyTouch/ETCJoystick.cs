@@ -1,5 +1,6 @@
 // Stand-in for Easy Touch's ETCJoystick: an on-screen stick. The host holds it with Move(v) and lets go with Release();
 // each Update while held (and activated) sets the axes and raises onMove and the OnPress event of the main direction.
+// A hidden stick is a dynamic one: it shows while it is touched and hides again when let go.
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -18,6 +19,7 @@ public class ETCJoystick : MonoBehaviour
     public bool activated = true;
 
     private bool m_bHeld;
+    private bool m_bVisibleBefore;
     private Vector2 m_vStick;
 
     public bool isHeld => m_bHeld;
@@ -25,7 +27,9 @@ public class ETCJoystick : MonoBehaviour
     // Host: hold the stick at v (each component -1..1).
     public void Move(Vector2 v)
     {
+        if (!m_bHeld) m_bVisibleBefore = visible;
         m_bHeld = true;
+        visible = true;
         m_vStick = Vector2.ClampMagnitude(v, 1f);
     }
 
@@ -34,6 +38,7 @@ public class ETCJoystick : MonoBehaviour
     {
         if (!m_bHeld) return;
         m_bHeld = false;
+        visible = m_bVisibleBefore;
         m_vStick = Vector2.zero;
         axisX.axisValue = 0f;
         axisY.axisValue = 0f;

@@ -172,12 +172,18 @@ namespace UnityEngine
         }
         internal static void Step()
         {
+            // Input the host fed between frames belongs to this frame's start in Unity: what it destroyed or loaded is done first.
+            EndOfFrame();
             foreach (Component c in Live()) if (Runs(c)) Start(c);
             foreach (Component c in Live()) if (Runs(c) && c.bStarted) Send(c, "FixedUpdate");
             foreach (Component c in Live()) if (Runs(c)) { Start(c); if (Runs(c)) Send(c, "Update"); }
             RunInvokes();
             foreach (Component c in Live()) if (Runs(c) && c.bStarted) Send(c, "LateUpdate");
             Physics2D.Simulate();
+            EndOfFrame();
+        }
+        static void EndOfFrame()
+        {
             FlushDestroy();
             if (strPendingScene != null)
             {
