@@ -6,15 +6,13 @@ namespace BehaviorDesigner.Runtime.Tasks
     [AttributeUsage(AttributeTargets.Class)]
     public class TaskCategoryAttribute : Attribute
     {
-        public string Category { get; }
-        public TaskCategoryAttribute(string category) { Category = category; }
+        public TaskCategoryAttribute(string category) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class TaskDescriptionAttribute : Attribute
     {
-        public string Description { get; }
-        public TaskDescriptionAttribute(string description) { Description = description; }
+        public TaskDescriptionAttribute(string description) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

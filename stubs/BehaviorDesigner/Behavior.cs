@@ -19,9 +19,6 @@ namespace BehaviorDesigner.Runtime
         private bool m_bAwoken;
         private bool m_bEnabled;
 
-        // Running while the tree runs; Success or Failure once it stopped with that result; Inactive before.
-        public TaskStatus ExecutionStatus { get; private set; }
-
         public void EnableBehavior()
         {
             Bind();
@@ -31,7 +28,6 @@ namespace BehaviorDesigner.Runtime
                 foreach (Task t in m_ltTask) t.OnAwake();
             }
             m_bEnabled = true;
-            ExecutionStatus = TaskStatus.Running;
         }
 
         public SharedVariable GetVariable(string name)
@@ -53,7 +49,6 @@ namespace BehaviorDesigner.Runtime
             if (!m_bEnabled || rootTask == null) return;
             TaskStatus s = Task.Execute(rootTask);
             if (s == TaskStatus.Running || restartWhenComplete) return;
-            ExecutionStatus = s;
             m_bEnabled = false;
             foreach (Task t in m_ltTask) t.OnBehaviorComplete();
         }

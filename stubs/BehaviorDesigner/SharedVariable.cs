@@ -7,15 +7,12 @@ namespace BehaviorDesigner.Runtime
     {
         public string Name { get; set; }
 
-        public abstract object GetValue();
         public abstract void SetValue(object value);
     }
 
     public abstract class SharedVariable<T> : SharedVariable
     {
         public T Value { get; set; }
-
-        public override object GetValue() { return Value; }
 
         public override void SetValue(object value)
         {
@@ -29,26 +26,17 @@ namespace BehaviorDesigner.Runtime
 
     public class SharedInt : SharedVariable<int>
     {
-        public static implicit operator SharedInt(int value) { return new SharedInt { Value = value }; }
     }
 
     public class SharedFloat : SharedVariable<float>
     {
-        public static implicit operator SharedFloat(float value) { return new SharedFloat { Value = value }; }
-    }
-
-    public class SharedBool : SharedVariable<bool>
-    {
-        public static implicit operator SharedBool(bool value) { return new SharedBool { Value = value }; }
     }
 
     public class SharedVector2 : SharedVariable<Vector2>
     {
-        public static implicit operator SharedVector2(Vector2 value) { return new SharedVector2 { Value = value }; }
     }
 
     public class SharedGameObject : SharedVariable<GameObject>
     {
-        public static implicit operator SharedGameObject(GameObject value) { return new SharedGameObject { Value = value }; }
     }
 }

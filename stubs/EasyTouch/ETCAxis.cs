@@ -1,8 +1,5 @@
 // Stand-in for Easy Touch's ETCAxis: one axis of a joystick, with its current value (-1..1).
 public class ETCAxis
 {
-    public string name;
     public float axisValue;
-
-    public ETCAxis(string name) { this.name = name; }
 }

@@ -17,8 +17,6 @@ public class ETCButton : MonoBehaviour
     private bool m_bHeld;
     private float m_fHeld;
 
-    public bool isHeld => m_bHeld;
-
     // Shows the sprite of the current state on this object's Image.
     public void ApllyState()
     {

@@ -13,16 +13,14 @@ public class ETCJoystick : MonoBehaviour
     public UnityEvent OnPressLeft = new UnityEvent();
     public UnityEvent OnPressRight = new UnityEvent();
 
-    public ETCAxis axisX = new ETCAxis("Horizontal");
-    public ETCAxis axisY = new ETCAxis("Vertical");
+    public ETCAxis axisX = new ETCAxis();
+    public ETCAxis axisY = new ETCAxis();
     public bool visible = true;
     public bool activated = true;
 
     private bool m_bHeld;
     private bool m_bVisibleBefore;
     private Vector2 m_vStick;
-
-    public bool isHeld => m_bHeld;
 
     // Host: hold the stick at v (each component -1..1).
     public void Move(Vector2 v)

@@ -6,7 +6,7 @@ using System;
 namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+    public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 
     [AttributeUsage(AttributeTargets.All)]
     public class HideInInspector : Attribute { }
@@ -15,14 +15,14 @@ namespace UnityEngine
     public class SerializeField : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public class CreateAssetMenuAttribute : Attribute { public string menuName, fileName; public int order; }
+    public class CreateAssetMenuAttribute : Attribute { public string menuName; }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
+    public class MultilineAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class RequireComponent : Attribute { public Type m_Type0; public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; } }
+    public class RequireComponent : Attribute { public RequireComponent(Type requiredComponent) { } }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
+    public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 }

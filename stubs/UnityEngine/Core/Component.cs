@@ -11,10 +11,10 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return aGameObject; } }
         public Transform transform { get { return aGameObject?.aTransform; } }
-        public string tag { get { return aGameObject.tag; } set { aGameObject.tag = value; } }
+        public string tag { get { return aGameObject.tag; } }
         public override string name { get { return aGameObject.name; } set { aGameObject.name = value; } }
         public T GetComponent<T>() { return aGameObject.GetComponent<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return aGameObject.GetComponentInChildren<T>(includeInactive); }
+        public T GetComponentInChildren<T>() { return aGameObject.GetComponentInChildren<T>(); }
         internal virtual bool IsEnabled { get { return true; } }
     }
 
@@ -39,6 +39,5 @@ namespace UnityEngine
     {
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Engine.CancelInvoke(this); }
     }
 }

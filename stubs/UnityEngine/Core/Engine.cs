@@ -141,7 +141,6 @@ namespace UnityEngine
         {
             ltInvokes.Add(new Inv { b = b, m = m, due = EngineLoop.dTime + t, rate = rate });
         }
-        internal static void CancelInvoke(MonoBehaviour b) { ltInvokes.RemoveAll(i => i.b == (object)b); }
         static void RunInvokes()
         {
             foreach (Inv i in ltInvokes.ToArray())
@@ -228,7 +227,7 @@ namespace UnityEngine
         }
 
         // ---- instantiate ----
-        internal static Object Clone(Object original, Transform parent)
+        internal static Object Clone(Object original)
         {
             if (ReferenceEquals(original, null)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.aGameObject;
@@ -238,7 +237,7 @@ namespace UnityEngine
                 throw new NotSupportedException("Instantiate of " + original.GetType().Name);
             }
             if (src.aSource == null) throw new NotSupportedException("Instantiate of an object not loaded from Resources: " + src.name);
-            GameObject go = Loader.Build(src.aSource.Value, parent);
+            GameObject go = Loader.Build(src.aSource.Value);
             if (original is GameObject) return go;
             int nIndex = src.lt.IndexOf((Component)original);
             return go.lt[nIndex];
@@ -254,7 +253,7 @@ namespace UnityEngine
         {
             Engine.Reset();
             dTime = 0;
-            Time.time = 0; Time.deltaTime = 0; Time.frameCount = 0;
+            Time.time = 0; Time.deltaTime = 0;
             Resources.ClearCache();
             Input.Clear();
         }
@@ -266,9 +265,7 @@ namespace UnityEngine
         {
             dTime += dt;
             Time.deltaTime = dt;
-            Time.fixedDeltaTime = dt;
             Time.time = (float)dTime;
-            Time.frameCount++;
             Engine.Step();
         }
         public static IEnumerable<GameObject> AllObjects

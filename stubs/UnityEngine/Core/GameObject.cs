@@ -18,11 +18,7 @@ namespace UnityEngine
         public Transform transform { get { return aTransform; } }
         public GameObject gameObject { get { return this; } }
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
+        public GameObject(string name) : this(name, true) { }
         internal GameObject(string name, bool bLiveNow, bool bRect = false)
         {
             this.name = name;
@@ -77,29 +73,23 @@ namespace UnityEngine
             foreach (Component c in lt) if (c is T t && !c.bDestroyed) r.Add(t);
             return r.ToArray();
         }
-        public T GetComponentInChildren<T>(bool includeInactive = false)
+        public T GetComponentInChildren<T>()
         {
-            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+            return (T)(object)GetComponentInChildren(typeof(T));
         }
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
+        public Component GetComponentInChildren(Type type)
         {
-            if (!includeInactive && !ActiveChain) return null;
+            if (!ActiveChain) return null;
             Component c = GetComponent(type);
             if (c != null) return c;
             foreach (Transform ch in aTransform.lt)
-                if ((c = ch.aGameObject.GetComponentInChildren(type, includeInactive)) != null) return c;
+                if ((c = ch.aGameObject.GetComponentInChildren(type)) != null) return c;
             return null;
         }
 
         public static GameObject FindGameObjectWithTag(string tag)
         {
             foreach (GameObject go in EngineLoop.AllObjects) if (go.tag == tag && go.activeInHierarchy) return go;
-            return null;
-        }
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in EngineLoop.AllObjects)
-                if (go.activeInHierarchy && go.name == name) return go;
             return null;
         }
     }

@@ -51,7 +51,7 @@ namespace UnityEngine
 
         // ---- prefabs ----
         // A template (strTemplate = its default name) stays out of the scene; otherwise the copy goes live.
-        internal static GameObject Build(JsonElement e, Transform parent, string strTemplate = null, System.Action<GameObject> created = null)
+        internal static GameObject Build(JsonElement e, string strTemplate = null, System.Action<GameObject> created = null)
         {
             Ctx ctx = new Ctx();
             List<(Component, JsonElement)> ltFill = new List<(Component, JsonElement)>();
@@ -61,7 +61,6 @@ namespace UnityEngine
             foreach ((Component c, JsonElement j) in ltFill) Fill(c, j, ctx);
             foreach (System.Action a in ctx.ltLater) a();
             if (strTemplate != null) return root;
-            if (parent != null) root.aTransform.SetParent(parent, false);
             List<GameObject> lt = new List<GameObject>();
             Engine.Tree(root, lt);
             foreach (GameObject go in lt) Engine.Register(go);
@@ -79,7 +78,6 @@ namespace UnityEngine
             if (parent != null) t.SetParent(parent, false);
             if (Has("position", out v)) t.localPosition = (Vector3)Conv(typeof(Vector3), v, null, null);
             if (Has("rotation", out v)) t.localRotation = Quaternion.Euler(0, 0, v.GetSingle());
-            if (Has("scale", out v)) t.localScale = (Vector3)Conv(typeof(Vector3), v, null, null);
             if (Has("components", out v))
                 foreach (JsonElement c in v.EnumerateArray())
                 {
@@ -284,7 +282,6 @@ namespace UnityEngine
 
     public static class JsonUtility
     {
-        public static string ToJson(object obj) { return ToJson(obj, false); }
         public static string ToJson(object obj, bool prettyPrint)
         {
             if (obj == null) return "";

@@ -53,7 +53,7 @@ namespace UnityEngine
             }
             JsonElement e = JsonDocument.Parse(File.ReadAllText(strFile)).RootElement.Clone();
             string strName = Path.GetFileName(path);
-            if (!e.TryGetProperty("type", out JsonElement t)) return Loader.Build(e, null, strName, go => dicCache[path] = go);
+            if (!e.TryGetProperty("type", out JsonElement t)) return Loader.Build(e, strName, go => dicCache[path] = go);
             if (t.GetString() == "SpriteAtlas")
             {
                 SpriteAtlas a = new SpriteAtlas { name = strName };

@@ -10,9 +10,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float fixedDeltaTime { get; internal set; } = 0.02f;
         public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
     }
 
     public static class Debug
@@ -69,17 +67,10 @@ namespace UnityEngine
         {
             System.IO.File.WriteAllText(File, JsonSerializer.Serialize(Data));
         }
-        public static bool HasKey(string key) { return Data.ContainsKey(key); }
-        public static void DeleteAll() { Data.Clear(); Save(); }
         public static void SetString(string key, string value) { Set(key, value); }
-        public static void SetInt(string key, int value) { Set(key, value); }
-        public static string GetString(string key, string defaultValue = "")
+        public static string GetString(string key)
         {
-            return Data.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
-        }
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            return Data.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int n) ? n : defaultValue;
+            return Data.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : "";
         }
     }
 

@@ -1,13 +1,12 @@
 // Stand-in for UnityEngine's Transform, RectTransform and Space: the parent/child hierarchy with
 // local and world position, rotation and scale.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
+    public enum Space { Self }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> lt = new List<Transform>();
         Transform aParent;
@@ -15,12 +14,10 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = new Vector3(1, 1, 1);
 
-        public Transform parent { get { return aParent; } set { SetParent(value, true); } }
+        public Transform parent { get { return aParent; } }
         public Transform root { get { Transform t = this; while (t.aParent != null) t = t.aParent; return t; } }
         public int childCount { get { return lt.Count; } }
         public Transform GetChild(int index) { return lt[index]; }
-        public IEnumerator GetEnumerator() { return lt.ToArray().GetEnumerator(); }
-        public int GetSiblingIndex() { return aParent == null ? 0 : aParent.lt.IndexOf(this); }
         public void SetSiblingIndex(int index)
         {
             if (aParent == null) return;
@@ -77,9 +74,7 @@ namespace UnityEngine
         {
             get { return aParent == null ? localScale : Mul(aParent.lossyScale, localScale); }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 right { get { return rotation * new Vector3(1, 0, 0); } }
-        public Vector3 up { get { return rotation * new Vector3(0, 1, 0); } }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -94,15 +89,13 @@ namespace UnityEngine
         }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
+        public void Translate(Vector3 translation, Space relativeTo)
         {
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
+            position += TransformDirection(translation);
         }
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
+        public void Rotate(Vector3 eulers)
         {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRotation = localRotation * q;
-            else rotation = q * rotation;
+            localRotation = localRotation * Quaternion.Euler(eulers);
         }
 
         static Vector3 Mul(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
@@ -124,7 +117,6 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 sizeDelta = new Vector2(100, 100);
         // The anchors sit at the parent's centre: anchoredPosition is the local x, y.
         public Vector2 anchoredPosition
         {

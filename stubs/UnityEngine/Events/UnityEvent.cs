@@ -15,8 +15,6 @@ namespace UnityEngine.Events
 
         // target: a component, or a GameObject whose first component with a public method of that name is called.
         public void AddPersistentCall(Object target, string methodName) { m_ltPersistent.Add((target, methodName)); }
-        public int GetPersistentEventCount() => m_ltPersistent.Count;
-        public string GetPersistentMethodName(int index) => m_ltPersistent[index].method;
 
         protected void InvokePersistent(object[] args)
         {
@@ -60,8 +58,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction> m_lt = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { m_lt.Add(call); }
-        public void RemoveListener(UnityAction call) { m_lt.Remove(call); }
-        public void RemoveAllListeners() { m_lt.Clear(); }
 
         public void Invoke()
         {
@@ -75,8 +71,6 @@ namespace UnityEngine.Events
         private readonly List<UnityAction<T0>> m_lt = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { m_lt.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_lt.Remove(call); }
-        public void RemoveAllListeners() { m_lt.Clear(); }
 
         public void Invoke(T0 arg0)
         {

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's BoxCollider2D: a box of 'size' at 'offset', turned and scaled with the object.
+// Stand-in for UnityEngine's BoxCollider2D: a box of 'size' at the object's position, turned and scaled with the object.
 using System;
 using System.Collections.Generic;
 
@@ -14,7 +14,7 @@ namespace UnityEngine
             Vector2 half = new Vector2(size.x * Math.Abs(s.x), size.y * Math.Abs(s.y)) * 0.5f;
             Quaternion q = transform.rotation;
             Vector2 ax = ((Vector2)(q * Vector3.right)).normalized, ay = ((Vector2)(q * Vector3.up)).normalized;
-            return Shape2D.Box(transform.TransformPoint(offset), half, ax, ay);
+            return Shape2D.Box(transform.position, half, ax, ay);
         }
 
         internal override Bounds2D GetBounds() => World().Bounds;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's CircleCollider2D: a circle of 'radius' at 'offset', scaled by the object's scale.
+// Stand-in for UnityEngine's CircleCollider2D: a circle of 'radius' at the object's position, scaled by the object's scale.
 using System;
 using System.Collections.Generic;
 
@@ -11,7 +11,7 @@ namespace UnityEngine
         private Shape2D World()
         {
             Vector3 s = transform.lossyScale;
-            return Shape2D.Circle(transform.TransformPoint(offset), radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)));
+            return Shape2D.Circle(transform.position, radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)));
         }
 
         internal override Bounds2D GetBounds() => World().Bounds;

@@ -8,9 +8,6 @@ namespace UnityEngine
         private static int s_nSeq;
         internal readonly int nSeq = ++s_nSeq;
 
-        public bool isTrigger;
-        public Vector2 offset;
-
         // The body on this object or the nearest parent.
         public Rigidbody2D attachedRigidbody
         {
@@ -41,7 +38,6 @@ namespace UnityEngine
         public Vector2 min;
         public Vector2 max;
         public Bounds2D(Vector2 min, Vector2 max) { this.min = min; this.max = max; }
-        public Vector2 center => (min + max) * 0.5f;
         public bool Intersects(Bounds2D o) => min.x <= o.max.x && o.min.x <= max.x && min.y <= o.max.y && o.min.y <= max.y;
     }
 

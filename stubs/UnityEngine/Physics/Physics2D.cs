@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's Physics2D: raycasts against the active colliders, and Simulate(), run once a frame
-// after the updates, which reports overlaps that begin or end as OnCollisionEnter2D/Exit2D (OnTriggerEnter2D/Exit2D
-// when either collider is a trigger) to the behaviours of both objects.
+// after the updates, which reports overlaps that begin or end as OnCollisionEnter2D/Exit2D to the behaviours of
+// both objects.
 using System;
 using System.Collections.Generic;
 
@@ -8,14 +8,10 @@ namespace UnityEngine
 {
     public static class Physics2D
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = ~0;
-
         private class Contact
         {
             public Collider2D a, b;
-            public Vector2 n, pt; // n points from b to a
-            public bool bTrigger;
+            public Vector2 n; // n points from b to a
             public long Key => Math.Min(a.nSeq, b.nSeq) * (1L << 32) + Math.Max(a.nSeq, b.nSeq);
         }
 
@@ -73,10 +69,10 @@ namespace UnityEngine
                     Contact k = null;
                     foreach (Shape2D sa in ltA)
                         foreach (Shape2D sb in ltB)
-                            if (Overlap(sa, sb, out Vector2 n, out float d, out Vector2 pt) && d > fBest)
+                            if (Overlap(sa, sb, out Vector2 n, out float d) && d > fBest)
                             {
                                 fBest = d;
-                                k = new Contact { a = a, b = b, n = n, pt = pt, bTrigger = a.isTrigger || b.isTrigger };
+                                k = new Contact { a = a, b = b, n = n };
                             }
                     if (k != null) ltFound.Add(k);
                 }
@@ -105,24 +101,15 @@ namespace UnityEngine
 
         private static void Send(Contact k, bool bEnter)
         {
-            if (k.bTrigger)
-            {
-                string str = bEnter ? "OnTriggerEnter2D" : "OnTriggerExit2D";
-                Dispatch(k.a, str, k.b);
-                Dispatch(k.b, str, k.a);
-                return;
-            }
             string strMsg = bEnter ? "OnCollisionEnter2D" : "OnCollisionExit2D";
-            Dispatch(k.a, strMsg, MakeCollision(k.a, k.b, k.n, k.pt, bEnter));
-            Dispatch(k.b, strMsg, MakeCollision(k.b, k.a, -k.n, k.pt, bEnter));
+            Dispatch(k.a, strMsg, MakeCollision(k.b, k.n, bEnter));
+            Dispatch(k.b, strMsg, MakeCollision(k.a, -k.n, bEnter));
         }
 
-        private static Collision2D MakeCollision(Collider2D self, Collider2D other, Vector2 n, Vector2 pt, bool bEnter)
+        private static Collision2D MakeCollision(Collider2D other, Vector2 n, bool bEnter)
         {
-            ContactPoint2D[] arr = bEnter
-                ? new[] { new ContactPoint2D { point = pt, normal = n, collider = other, otherCollider = self } }
-                : new ContactPoint2D[0];
-            return new Collision2D { collider = other, otherCollider = self, contacts = arr };
+            ContactPoint2D[] arr = bEnter ? new[] { new ContactPoint2D { normal = n } } : new ContactPoint2D[0];
+            return new Collision2D { collider = other, contacts = arr };
         }
 
         // Calls the message on every MonoBehaviour of the collider's object (like Unity, disabled ones too).
@@ -131,9 +118,6 @@ namespace UnityEngine
             if (self == null || self.gameObject == null) return;
             foreach (MonoBehaviour mb in self.gameObject.GetComponents<MonoBehaviour>()) if (mb != null) Engine.Send(mb, strMsg, arg);
         }
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
 
         // The nearest collider on a layer in layerMask that the ray meets within distance.
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
@@ -152,19 +136,18 @@ namespace UnityEngine
                 c.AddShapes(lt, q);
                 foreach (Shape2D s in lt)
                 {
-                    if (!RayShape(origin, d, s, out float t, out Vector2 n) || t > distance || t >= fBest) continue;
+                    if (!RayShape(origin, d, s, out float t) || t > distance || t >= fBest) continue;
                     fBest = t;
-                    hit = new RaycastHit2D { collider = c, point = origin + d * t, normal = n, distance = t };
+                    hit = new RaycastHit2D { collider = c };
                 }
             }
             return hit;
         }
 
         // Distance t >= 0 along unit d to the shape; a ray starting inside hits at 0.
-        private static bool RayShape(Vector2 o, Vector2 d, Shape2D s, out float t, out Vector2 n)
+        private static bool RayShape(Vector2 o, Vector2 d, Shape2D s, out float t)
         {
             t = 0f;
-            n = -d;
             if (s.bCircle)
             {
                 Vector2 m = o - s.c;
@@ -173,7 +156,6 @@ namespace UnityEngine
                 float disc = b * b - c;
                 if (b > 0f || disc < 0f) return false;
                 t = -b - (float)Math.Sqrt(disc);
-                n = (o + d * t - s.c).normalized;
                 return true;
             }
             float tIn = 0f, tOut = float.PositiveInfinity;
@@ -185,17 +167,17 @@ namespace UnityEngine
                 if (num > 0f) bInside = false;
                 if (Math.Abs(den) < 1e-9f) { if (num > 0f) return false; continue; }
                 float ti = -num / den;
-                if (den < 0f) { if (ti > tIn) { tIn = ti; n = en; } }
+                if (den < 0f) { if (ti > tIn) tIn = ti; }
                 else tOut = Math.Min(tOut, ti);
                 if (tIn > tOut) return false;
             }
-            if (bInside) { t = 0f; n = -d; }
+            if (bInside) t = 0f;
             else t = tIn;
             return true;
         }
 
-        // Overlap of a and b: normal n from b towards a, penetration depth and a contact point.
-        private static bool Overlap(Shape2D a, Shape2D b, out Vector2 n, out float depth, out Vector2 pt)
+        // Overlap of a and b: normal n from b towards a and penetration depth.
+        private static bool Overlap(Shape2D a, Shape2D b, out Vector2 n, out float depth)
         {
             if (a.bCircle && b.bCircle)
             {
@@ -203,14 +185,13 @@ namespace UnityEngine
                 float dist = v.magnitude;
                 depth = a.r + b.r - dist;
                 n = dist > 1e-6f ? v / dist : Vector2.up;
-                pt = b.c + n * b.r;
                 return depth > 0f;
             }
             if (a.bCircle || b.bCircle)
             {
                 bool bSwap = b.bCircle;
                 Shape2D circle = bSwap ? b : a, poly = bSwap ? a : b;
-                bool bHit = CirclePoly(circle, poly, out n, out depth, out pt);
+                bool bHit = CirclePoly(circle, poly, out n, out depth);
                 if (bSwap) n = -n;
                 return bHit;
             }
@@ -225,20 +206,15 @@ namespace UnityEngine
                     Project(a, ax, out float a0, out float a1);
                     Project(b, ax, out float b0, out float b1);
                     float o = Math.Min(a1 - b0, b1 - a0);
-                    if (o <= 0f) { pt = Vector2.zero; return false; }
+                    if (o <= 0f) return false;
                     if (o < depth) { depth = o; n = ax; }
                 }
             }
             if (Vector2.Dot(a.c - b.c, n) < 0f) n = -n;
-            Vector2 sum = Vector2.zero;
-            int cnt = 0;
-            foreach (Vector2 v in a.p) if (Inside(b, v)) { sum += v; cnt++; }
-            foreach (Vector2 v in b.p) if (Inside(a, v)) { sum += v; cnt++; }
-            pt = cnt > 0 ? sum / cnt : (a.c + b.c) * 0.5f;
             return true;
         }
 
-        private static bool CirclePoly(Shape2D circle, Shape2D poly, out Vector2 n, out float depth, out Vector2 pt)
+        private static bool CirclePoly(Shape2D circle, Shape2D poly, out Vector2 n, out float depth)
         {
             float fBestInside = float.NegativeInfinity, fBestDist = float.PositiveInfinity;
             Vector2 nInside = Vector2.up, q = poly.c;
@@ -258,12 +234,10 @@ namespace UnityEngine
             {
                 n = nInside;
                 depth = circle.r - fBestInside;
-                pt = circle.c - n * fBestInside;
                 return true;
             }
             n = fBestDist > 1e-6f ? (circle.c - q) / fBestDist : nInside;
             depth = circle.r - fBestDist;
-            pt = q;
             return depth > 0f;
         }
 
@@ -272,16 +246,6 @@ namespace UnityEngine
             mn = float.PositiveInfinity;
             mx = float.NegativeInfinity;
             foreach (Vector2 v in s.p) { float f = Vector2.Dot(v, ax); mn = Math.Min(mn, f); mx = Math.Max(mx, f); }
-        }
-
-        private static bool Inside(Shape2D s, Vector2 v)
-        {
-            for (int i = 0; i < s.p.Length; i++)
-            {
-                Vector2 e = s.p[(i + 1) % s.p.Length] - s.p[i];
-                if (e.y * (v.x - s.p[i].x) - e.x * (v.y - s.p[i].y) > 0f) return false;
-            }
-            return true;
         }
     }
 }

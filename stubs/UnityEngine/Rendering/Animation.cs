@@ -1,10 +1,8 @@
-// Stand-in for UnityEngine's Animation (legacy): Sample() applies the current state; here it is counted.
+// Stand-in for UnityEngine's Animation (legacy): Sample() applies the current state; there is no state to apply here.
 namespace UnityEngine
 {
     public class Animation : Behaviour
     {
-        public int sampleCount { get; private set; }
-
-        public void Sample() { sampleCount++; }
+        public void Sample() { }
     }
 }

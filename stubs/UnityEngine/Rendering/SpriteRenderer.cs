@@ -1,9 +1,8 @@
-// Stand-in for UnityEngine's SpriteRenderer: draws a sprite with a tint colour.
+// Stand-in for UnityEngine's SpriteRenderer: draws a sprite with a tint colour; only the colour is kept.
 namespace UnityEngine
 {
     public class SpriteRenderer : Component
     {
-        public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
     }
 }

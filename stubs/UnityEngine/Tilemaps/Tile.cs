@@ -1,8 +1,7 @@
-// Stand-in for UnityEngine.Tilemaps' Tile: a tile asset showing a sprite.
+// Stand-in for UnityEngine.Tilemaps' Tile: the plain tile asset the scenes place in tilemaps.
 namespace UnityEngine.Tilemaps
 {
     public class Tile : TileBase
     {
-        public Sprite sprite;
     }
 }

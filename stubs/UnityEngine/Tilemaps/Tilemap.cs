@@ -22,7 +22,6 @@ namespace UnityEngine.Tilemaps
         }
 
         public TileBase GetTile(Vector3Int pos) => m_mapTile.TryGetValue(pos, out TileBase t) ? t : null;
-        public T GetTile<T>(Vector3Int pos) where T : TileBase => GetTile(pos) as T;
         public bool HasTile(Vector3Int pos) => m_mapTile.ContainsKey(pos);
         public void ClearAllTiles() { m_mapTile.Clear(); m_bRangeDirty = false; }
 

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.UI's Image: a UI picture with a sprite and a fill amount (0..1).
 namespace UnityEngine.UI
 {
-    public class Image : Graphic
+    public class Image : MonoBehaviour
     {
         private float m_fFill = 1f;
 

@@ -5,7 +5,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
-    public class Toggle : Selectable
+    public class Toggle : MonoBehaviour
     {
         [Serializable]
         public class ToggleEvent : UnityEvent<bool>
