@@ -228,8 +228,7 @@ public class GameHost
                 }
                 else
                 {
-                    // A toggle in a group that cannot be switched off stays on.
-                    toggle.isOn = !toggle.isOn || (toggle.group != null && !toggle.group.allowSwitchOff);
+                    toggle.isOn = !toggle.isOn;
                 }
                 Print("clicked " + path);
                 return;

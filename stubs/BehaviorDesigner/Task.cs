@@ -29,8 +29,8 @@ namespace BehaviorDesigner.Runtime.Tasks
 
         protected GameObject GetDefaultGameObject(GameObject go) { return go == null ? gameObject : go; }
 
-        // One tick of the task: OnStart when it was not running, then OnUpdate, then OnEnd once it finishes.
         internal virtual void Abort() { if (m_bRunning) { m_bRunning = false; OnEnd(); } }
+        // One tick of the task: OnStart when it was not running, then OnUpdate, then OnEnd once it finishes.
         internal static TaskStatus Execute(Task t)
         {
             if (!t.m_bRunning)

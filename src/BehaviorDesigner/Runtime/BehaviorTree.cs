@@ -34,9 +34,10 @@ namespace BehaviorDesigner.Runtime
         // 树里有 aTarget 变量时写入目标
         private void SetTarget()
         {
-            if (null != GetVariable("aTarget"))
+            SharedVariable aVar = GetVariable("aTarget");
+            if (null != aVar)
             {
-                SetVariableValue("aTarget", m_aTarget);
+                aVar.SetValue(m_aTarget);
             }
         }
     }

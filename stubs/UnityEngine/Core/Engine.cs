@@ -14,7 +14,7 @@ namespace UnityEngine
         internal static string strPendingScene;
         internal static int nSuspend;
         static readonly List<Object> ltDestroy = new List<Object>();
-        static readonly Dictionary<(Type, string), MethodInfo> dicMethods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> dicMethods = new Dictionary<(Type, string, int), MethodInfo>();
 
         class Inv { public MonoBehaviour b; public string m; public double due; public float rate; }
         static readonly List<Inv> ltInvokes = new List<Inv>();
@@ -25,18 +25,18 @@ namespace UnityEngine
         // The method of that name and parameter count on the most derived type, private ones included.
         internal static MethodInfo FindMethod(Type t, string name, int n = 0)
         {
-            string key = name + "/" + n;
-            if (dicMethods.TryGetValue((t, key), out MethodInfo r)) return r;
+            if (dicMethods.TryGetValue((t, name, n), out MethodInfo r)) return r;
             for (Type b = t; b != null && r == null && b != typeof(Object); b = b.BaseType)
                 foreach (MethodInfo m in b.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     if (m.Name == name && m.GetParameters().Length == n && !m.IsAbstract && !m.IsGenericMethodDefinition) { r = m; break; }
-            return dicMethods[(t, key)] = r;
+            return dicMethods[(t, name, n)] = r;
         }
         internal static bool Send(Component c, string name, object arg = null)
         {
             MethodInfo m = arg == null ? null : FindMethod(c.GetType(), name, 1);
+            object[] args = m == null ? null : new[] { arg };
             if (m == null && (m = FindMethod(c.GetType(), name)) == null) return false;
-            try { m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg }); }
+            try { m.Invoke(c, args); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
             catch (Exception e) { Debug.LogException(e); }
             return true;
@@ -66,7 +66,7 @@ namespace UnityEngine
         internal static void Tree(GameObject go, List<GameObject> lt)
         {
             lt.Add(go);
-            foreach (Transform t in go.aTransform.lt.ToArray()) Tree(t.aGameObject, lt);
+            foreach (Transform t in go.aTransform.lt) Tree(t.aGameObject, lt);
         }
         static List<GameObject> Tree(GameObject go) { List<GameObject> lt = new List<GameObject>(); Tree(go, lt); return lt; }
         internal static void ActivateAll(IEnumerable<GameObject> lt)
@@ -149,9 +149,7 @@ namespace UnityEngine
                 if (i.due > EngineLoop.dTime + 1e-6) continue;
                 if (i.rate < 0) ltInvokes.Remove(i);
                 else i.due += Math.Max(i.rate, 1e-6);
-                MethodInfo mi = FindMethod(i.b.GetType(), i.m);
-                if (mi == null) Debug.LogError("Trying to Invoke method: " + i.b.GetType().Name + "." + i.m + " couldn't be called.");
-                else Send(i.b, i.m);
+                if (!Send(i.b, i.m)) Debug.LogError("Trying to Invoke method: " + i.b.GetType().Name + "." + i.m + " couldn't be called.");
             }
         }
 

@@ -9,6 +9,8 @@ using System.Reflection;
 using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
+using BehaviorDesigner.Runtime;
+using UnityEngine.Events;
 
 namespace UnityEngine
 {
@@ -123,11 +125,10 @@ namespace UnityEngine
             }
             Type mt = f?.FieldType ?? pi.PropertyType;
             System.Action<object> set = x => { if (f != null) f.SetValue(target, x); else pi.SetValue(target, x); };
-            MethodInfo mAdd = mt.GetMethod("AddPersistentCall", new[] { typeof(Object), typeof(string) });
-            if (mAdd != null && v.ValueKind == JsonValueKind.Array)
+            if (typeof(UnityEventBase).IsAssignableFrom(mt) && v.ValueKind == JsonValueKind.Array)
             {
-                object ev = f != null ? f.GetValue(target) : pi.CanRead ? pi.GetValue(target) : null;
-                if (ev == null) set(ev = Activator.CreateInstance(mt));
+                UnityEventBase ev = (UnityEventBase)(f != null ? f.GetValue(target) : pi.CanRead ? pi.GetValue(target) : null);
+                if (ev == null) set(ev = (UnityEventBase)Activator.CreateInstance(mt));
                 foreach (JsonElement call in v.EnumerateArray())
                 {
                     string strPath = call.GetProperty("target").GetString(), strMethod = call.GetProperty("method").GetString();
@@ -136,7 +137,7 @@ namespace UnityEngine
                         GameObject go = At(ctx, strPath);
                         Component c = go?.lt.Find(x => Array.Exists(x.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance), m => m.Name == strMethod));
                         if (c == null) Debug.LogWarning("No method " + strMethod + " on '" + strPath + "' in " + ctx.root.name);
-                        else mAdd.Invoke(ev, new object[] { c, strMethod });
+                        else ev.AddPersistentCall(c, strMethod);
                     });
                 }
                 return;
@@ -148,11 +149,6 @@ namespace UnityEngine
         {
             if (ctx.root == null) return null;
             return path == "" ? ctx.root : ctx.root.aTransform.Find(path)?.aGameObject;
-        }
-        static bool IsShared(Type t)
-        {
-            for (; t != null; t = t.BaseType) if (t.Name == "SharedVariable" && t.Namespace == "BehaviorDesigner.Runtime") return true;
-            return false;
         }
 
         // The value of type t from JSON; Later when it is set afterwards through set (a path inside the prefab).
@@ -181,10 +177,10 @@ namespace UnityEngine
                 if (!t.IsInstanceOfType(o)) Warn(ctx, "No " + t.Name + " asset at " + s);
                 return t.IsInstanceOfType(o) ? o : null;
             }
-            if (IsShared(t) && v.ValueKind == JsonValueKind.String)
+            if (typeof(SharedVariable).IsAssignableFrom(t) && v.ValueKind == JsonValueKind.String)
             {
-                object sv = Activator.CreateInstance(t);
-                t.GetProperty("Name").SetValue(sv, v.GetString());
+                SharedVariable sv = (SharedVariable)Activator.CreateInstance(t);
+                sv.Name = v.GetString();
                 return sv;
             }
             if (v.ValueKind == JsonValueKind.Array)
@@ -213,7 +209,7 @@ namespace UnityEngine
                     JsonElement[] xs = new JsonElement[n];
                     foreach (JsonElement x in v.EnumerateArray()) xs[i++] = x;
                     for (int k = 0; k < ps.Length; k++)
-                        args[k] = Convert.ChangeType(k < n ? xs[k].GetDouble() : t.Name == "Color" ? 1 : 0, ps[k].ParameterType);
+                        args[k] = Convert.ChangeType(k < n ? xs[k].GetDouble() : t == typeof(Color) ? 1 : 0, ps[k].ParameterType);
                     return best.Invoke(args);
                 }
             }

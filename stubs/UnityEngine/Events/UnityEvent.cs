@@ -13,25 +13,17 @@ namespace UnityEngine.Events
     {
         private readonly List<(Object target, string method)> m_ltPersistent = new List<(Object, string)>();
 
-        // target: a component, or a GameObject whose first component with a public method of that name is called.
+        // target: the component whose public method of that name is called.
         public void AddPersistentCall(Object target, string methodName) { m_ltPersistent.Add((target, methodName)); }
 
         protected void InvokePersistent(object[] args)
         {
             foreach ((Object target, string method) in m_ltPersistent.ToArray())
-            {
-                if (target == null) continue;
-                if (target is GameObject go)
-                {
-                    foreach (Component c in go.GetComponents<Component>())
-                        if (Call(c, method, args)) break;
-                }
-                else Call(target, method, args);
-            }
+                if (target != null) Call(target, method, args);
         }
 
         // Calls a public instance method of that name taking the event's argument or nothing.
-        private static bool Call(object target, string strMethod, object[] args)
+        private static void Call(object target, string strMethod, object[] args)
         {
             foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
             {
@@ -47,9 +39,8 @@ namespace UnityEngine.Events
                 {
                     ExceptionDispatchInfo.Capture(e.InnerException ?? e).Throw();
                 }
-                return true;
+                return;
             }
-            return false;
         }
     }
 

@@ -29,7 +29,6 @@ namespace UnityEngine
 
         private void OnEnable() { Physics2D.Register(this); }
         private void OnDisable() { Physics2D.Unregister(this); }
-        private void OnDestroy() { Physics2D.Unregister(this); }
     }
 
     // Axis-aligned box in world space.
