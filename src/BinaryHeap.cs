@@ -1,5 +1,6 @@
 /*
- * 最小二叉堆，按 CompareValue 排序，堆顶是最小的元素；记录每个元素的下标，便于查找和调整。
+ * Min binary heap ordered by CompareValue, with the smallest item on top. It records the index of
+ * each item so that items can be found and adjusted.
  */
 using System.Collections.Generic;
 using System.Text;

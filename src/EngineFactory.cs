@@ -1,5 +1,5 @@
 /*
- * 引擎层的全局对象：预制体实例池。
+ * Global objects of the engine layer: the prefab instance pool.
  */
 public static class EngineFactory
 {

@@ -1,6 +1,7 @@
 /*
- * 随机地图：从中心格开始随机游走挖出连通的地板（2x2 笔刷，不碰边界），
- * 地板周围一圈为墙（下方是地板的墙用 bottomWall），其余为空；再画到三张瓦片图上。
+ * Random map. A random walk from the centre cell carves out connected floor with a 2x2 brush that
+ * stays off the border. The ring around the floor becomes wall (bottomWall where the cell below is
+ * floor) and the rest stays empty. The result is drawn onto three tilemaps.
  */
 using UnityEngine;
 using UnityEngine.Tilemaps;

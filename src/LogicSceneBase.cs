@@ -1,5 +1,6 @@
 /*
- * 场景逻辑基类：开始时 Init，每帧用帧时间 Tick，Release 时移除消息监听。
+ * Base class for scene logic. It calls Init on start and Tick with the frame time every frame, and
+ * removes its message listeners on Release.
  */
 using UnityEngine;
 

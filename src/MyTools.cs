@@ -1,5 +1,5 @@
 /*
- * 通用工具：唯一ID、毫秒计时、角度换算、地图随机点。
+ * General helpers: unique ids, millisecond timing, angle conversion and random points on the map.
  */
 using System.Diagnostics;
 using UnityEngine;

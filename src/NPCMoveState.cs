@@ -1,5 +1,6 @@
 /*
- * 怪物闲逛：随机选附近的地板点，用A*寻路走过去，到达后站一会儿再选下一个点。
+ * Monster wandering. It picks a random nearby floor point and walks there along an A* path. On
+ * arrival it stands for a while, then picks the next point.
  */
 using System.Collections.Generic;
 using UnityEngine;

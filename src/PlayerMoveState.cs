@@ -1,5 +1,6 @@
 /*
- * 玩家移动状态：按摇杆方向和当前移动速度设置移动向量，并切换角色朝向动画。
+ * Player move state. It sets the move vector from the stick direction and the current move speed,
+ * and switches the character's facing animation.
  */
 using UnityEngine;
 

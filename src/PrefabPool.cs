@@ -1,5 +1,6 @@
 /*
- * 预制体实例池：记录每个实例来自哪个路径，回收时隐藏，加载同路径时复用。
+ * Pool of prefab instances. It records the path each instance came from, hides instances when they
+ * are returned and reuses them when the same path is loaded.
  */
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,5 @@
 /*
- * 全局常量与运行时状态：资源路径、帧时间、当前关卡。
+ * Global constants and runtime state: resource paths, the frame time and the current level.
  */
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,6 @@
 /*
- * 资源加载：预制体实例经 EngineFactory.EnemyPool 回收复用，数据资源直接加载。
+ * Resource loading. Prefab instances are recycled and reused through EngineFactory.EnemyPool, while
+ * data assets are loaded directly.
  */
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 /*
- * 受击变红：Show 时精灵变红，在 fAllTime 秒内渐变回白色。
+ * Red flash on hit. Show turns the sprite red, and it fades back to white over fAllTime seconds.
  */
 using UnityEngine;
 

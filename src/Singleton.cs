@@ -1,5 +1,6 @@
 /*
- * 单例基类：第一次访问 Instance 时创建唯一实例，并调用一次 InitSingleton。
+ * Singleton base class. The first access to Instance creates the single instance and calls
+ * InitSingleton once.
  */
 public class Singleton<T> where T : Singleton<T>, new()
 {

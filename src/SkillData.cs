@@ -1,5 +1,5 @@
 /*
- * 技能配置数据。
+ * Skill configuration data.
  */
 using UnityEngine;
 

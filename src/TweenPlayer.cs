@@ -1,5 +1,6 @@
 /*
- * 简单补间：在 fDuration 秒内把本地位置偏移（或缩放）从 vFrom 变到 vTo；bLoop 时来回循环（抖动）。
+ * Simple tween that moves the local position offset (or the scale) from vFrom to vTo over fDuration
+ * seconds. With bLoop set it goes back and forth (a shake).
  */
 using UnityEngine;
 

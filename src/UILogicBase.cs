@@ -1,5 +1,6 @@
 /*
- * 界面逻辑基类：Init 注册到 UIManager 并添加监听；第一次 Open 时在对应层级下加载界面预制体。
+ * Base class for UI logic. Init registers it with UIManager and adds its listeners. The first Open
+ * loads the UI prefab under the matching layer.
  */
 using UnityEngine;
 

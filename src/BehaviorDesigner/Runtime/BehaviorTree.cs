@@ -1,5 +1,6 @@
 /*
- * 游戏的行为树组件：记录所属的AI单位，把目标写进树的 aTarget 变量，并启动树。
+ * The game's behaviour tree component. It records the AI unit that owns it, writes the target into
+ * the tree's aTarget variable and starts the tree.
  */
 using UnityEngine;
 
