@@ -227,7 +227,7 @@ public class AStartFindPath : Singleton<AStartFindPath>
         // The start is put in front so the smoothing can test lines from it, and it is removed
         // again before returning.
         path.Insert(0, startNode);
-        Vector2 vecForwad = FloydVector(path[nPathCount - 1].vPos, path[nPathCount - 2].vPos);
+        Vector2 vecForwad = FloydVector(path[nPathCount].vPos, path[nPathCount - 1].vPos);
         // Walking backwards, a middle point is removed when its incoming direction equals the
         // direction of the next segment. For (0,0), (1,0), (2,0) both steps are (1,0), so (1,0) is
         // removed.

@@ -158,6 +158,7 @@ public class BaseSkill
             m_fContinueTime -= fTime;
             if (m_fContinueTime <= 0)
             {
+                m_aControlBase.bGlissade = true;
                 End();
             }
         }
@@ -181,7 +182,7 @@ public class BaseSkill
         if (m_aSkillData.fMoveDis>0&&m_aSkillData.m_fContinueTime>0)
         {
             // Speed spreads fMoveDis over the whole duration, e.g. 6 units over 0.5 s gives 12 per
-            // second, scaled by the length of vAngle; bGlissade is switched off for the move.
+            // second, scaled by the length of vAngle; bGlissade is off until the move is over.
             float fSpeed = m_aSkillData.fMoveDis / m_aSkillData.m_fContinueTime;
             m_aControlBase.MoveVector = vAngle * fSpeed;
             m_aControlBase.bGlissade = false;

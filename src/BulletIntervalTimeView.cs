@@ -53,7 +53,7 @@ public class BulletIntervalTimeView : BulletBaseView
                 vEnemyPos = transform.position;
                 break;
             case T_SkillPosType.E_Random:
-                vEnemyPos = MyTools.GetRandomPos(transform.position, nRandomR);
+                vEnemyPos = MyTools.GetRandomPos(transform.position, 0);
                 break;
             case T_SkillPosType.E_Enemy:
                 vEnemyPos = m_aBulletBase.m_aEnemyControl.transform.position;
@@ -102,7 +102,7 @@ public class BulletIntervalTimeView : BulletBaseView
                         vEnemyPos = transform.position;
                         break;
                     case T_SkillPosType.E_Random:
-                        vEnemyPos = MyTools.GetRandomPos(transform.position, nRandomR);
+                        vEnemyPos = MyTools.GetRandomPos(transform.position, 0);
                         break;
                     case T_SkillPosType.E_Enemy:
                         vEnemyPos = m_aBulletBase.m_aEnemyControl.transform.position;

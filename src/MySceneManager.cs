@@ -129,6 +129,7 @@ public class MySceneManager
             
             fBase = (float)Math.Pow(fBase, nRoute);
             aEnemyControl.m_aPlayerData.CurHP *= fBase;
+            aEnemyControl.m_aPlayerData.BaseMaxHP *= fBase;
             aEnemyControl.m_aPlayerData.BaseAttack *= fBase;
 
             nEnemyWaveCount++;
@@ -206,9 +207,9 @@ public class MySceneManager
         {
             nAllWeight += v;
         }
-        int nWeight = nAllWeight;
         while (ltBuffDataBase.Count<3)
         {
+            int nWeight = nAllWeight;
             for (int i = 0; i < ltWeight.Count; i++)
             {
                 int nIndexReault = UnityEngine.Random.Range(0, nWeight);
@@ -230,7 +231,7 @@ public class MySceneManager
                 }
                 else
                 {
-                    nWeight -= nIndexReault;
+                    nWeight -= ltWeight[i];
                 }
             }
         }

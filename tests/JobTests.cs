@@ -198,6 +198,18 @@ public class JobTests
         Assert.NotNull(Find<BuffDescribe>().m_aQuality.sprite);
         Assert.Contains("LoadingParent/Loading", show);
         Assert.DoesNotContain("LoadingParent/Loading", g.Run("wait 1.1", "show"));
+        // Each of the three draws rolls the tiers by their weights: level 2's 30/30/25/15 gives quality 4 about one buff in seven.
+        List<BuffDataBase> drawn = new List<BuffDataBase>();
+        Singleton<CommandManager>.Instance.VAddListener(c => drawn.AddRange(((Cmd_ShowGoToNextScene)c).ltBuffDataBase), CommandType.CmdType_ShowGoToNextScene);
+        MySceneManager scene = new MySceneManager(Find<MainGameSceneLogic>());
+        for (int i = 0; i < 100; i++)
+        {
+            scene.GetRandomBuff(new List<int> { 30, 30, 25, 15 }, 0);
+        }
+        g.Host.Wait(0.02f);
+        Assert.Equal(300, drawn.Count);
+        Assert.InRange(drawn.Count(b => b.m_eQuality == T_Quality.E_Lev4), 30, 70);
+        Assert.InRange(drawn.Where((b, i) => i % 3 == 2).Count(b => b.m_eQuality == T_Quality.E_Lev4), 5, 30);
     }
 
     [Fact]
@@ -226,6 +238,7 @@ public class JobTests
     public void J09_Move_StickAndKeysMoveThePlayerUpToTheWalls()
     {
         using TestGame g = Lobby();
+        Equip(g, 4, 1);
         g.ToFight();
         g.PickBuff(PlainBuff());
         MapManager map = Singleton<MapManager>.Instance;
@@ -239,6 +252,8 @@ public class JobTests
         from = Player.GetPos();
         g.Run($"key {-d.x} {-d.y}", "wait 0.2", "key 0 0");
         Assert.InRange(Vector2.Distance(from, Player.GetPos()), 0.7f, 1.05f);
+        g.Run("press 0", "wait 0.4", "release 0");
+        Assert.True(Player.bGlissade, "the dash is over: sliding along walls again");
         g.Run($"key {d.x} {d.y}", "wait 4");
         NodeItem wall;
         Assert.True(map.SDFStatic(Player.GetPos(), out wall) >= Player.fPlayerR - 0.01f);
@@ -316,7 +331,8 @@ public class JobTests
                 {
                     if (stage == 2 && first)
                     {
-                        Assert.Equal(e.m_aPlayerData.CurMaxHP * 1.2f, e.m_aPlayerData.CurHP, 2);
+                        Assert.Equal(e.MaxHP * 1.2f, e.m_aPlayerData.CurHP, 2);
+                        Assert.Equal(e.MaxHP * 1.2f, e.m_aPlayerData.CurMaxHP, 2);
                     }
                     e.SubHP(100000);
                 }

@@ -263,7 +263,7 @@ public class RuleTestsBullets
     }
 
     [Fact]
-    public void BomberCallSpawnsAlliesNearbyWithAThirdOfTheCaster()
+    public void BomberCallSpawnsAlliesAtRandomPointsWithAThirdOfTheCaster()
     {
         using TestGame g = Fight();
         PublicConst.bGameStart = false;
@@ -276,7 +276,7 @@ public class RuleTestsBullets
         foreach (ControlBase c in bombers)
         {
             Vector2 p = c.GetPos();
-            Assert.True(Vector2.Distance(p, new Vector2(12.5f, 7.5f)) <= 2.001f && p.x % 1 == 0.5f && p.y % 1 == 0.5f, p.ToString());
+            Assert.True(p.x % 1 == 0.5f && p.y % 1 == 0.5f, p.ToString());
             Assert.Equal((T_Camp.Enemy, 80 / 3f, 500f), (c.m_eCamp, c.m_aPlayerData.CurAttack, HP(c)));
         }
         g.Host.Wait(0.2f);

@@ -111,6 +111,9 @@ public class RuleTestsWorld
 
         p = f.FindingPath(s, new Vector2(6.5f, 2.5f), 0.4f);
         Assert.Equal("35 55 62", string.Join(" ", p.Select(i => i.x + "" + i.y)));
+        // The last turn stays: going straight from (5,1) to (4,5) would cross the wall column.
+        p = f.FindingPath(new Vector2(5.5f, 1.5f), new Vector2(4.5f, 5.5f), 0.4f);
+        Assert.Equal("55 45", string.Join(" ", p.Select(i => i.x + "" + i.y)));
 
         Assert.Null(f.FindingPath(s, new Vector2(4.5f, 2.5f), 0.4f));
         Assert.Empty(f.FindingPath(s, new Vector2(8.5f, 1.5f), 0.4f));
