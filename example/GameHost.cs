@@ -177,6 +177,29 @@ public class GameHost
         return b != null && b.enabled;
     }
 
+    // The path of the active overlay that takes the clicks on the object at path, or null: as in Unity, a
+    // rect stretched over its parent and drawn after the object (a child of it, a later sibling of it or of
+    // an ancestor).
+    static string Cover(string path, GameObject o)
+    {
+        Transform below = null;
+        for (Transform t = o.transform; t != null; below = t, t = t.parent)
+        {
+            bool after = below == null;
+            for (int i = 0; i < t.childCount; i++)
+            {
+                Transform c = t.GetChild(i);
+                if (after && c is RectTransform r && r.stretch && c.gameObject.activeInHierarchy)
+                {
+                    return path == "" ? c.name : path + "/" + c.name;
+                }
+                after |= c == below;
+            }
+            path = path.Substring(0, Math.Max(0, path.LastIndexOf('/')));
+        }
+        return null;
+    }
+
     void Show()
     {
         foreach ((string path, GameObject o) in UIObjects())
@@ -190,6 +213,10 @@ public class GameHost
             if (On(slider))
             {
                 Print(path + ": " + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+            }
+            if (Cover(path, o) != null)
+            {
+                continue;   // an overlay takes its clicks
             }
             if (On(o.GetComponent<Button>()))
             {
@@ -222,6 +249,12 @@ public class GameHost
             Toggle toggle = o.GetComponent<Toggle>();
             if ((On(button) || On(toggle)) && --k == 0)
             {
+                string cover = Cover(path, o);
+                if (cover != null)
+                {
+                    Print("error: " + path + " is covered by " + cover);
+                    return;
+                }
                 if (On(button))
                 {
                     button.onClick.Invoke();

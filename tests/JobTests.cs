@@ -132,7 +132,15 @@ public class JobTests
     public void J04_LockedSkill_OpensMessageBoxThatClosesAndCallsBack()
     {
         using TestGame g = Lobby();
-        SkillData d = Find<LobbyUIDev>().ltToggle.First(b => b.bLock).m_aSkillData;
+        List<LobbySkillButton> items = Find<LobbyUIDev>().ltToggle;
+        int k = items.FindIndex(b => b.bLock) + 1;
+        SkillData d = items[k - 1].m_aSkillData;
+        // The lock covers the item: neither its icon nor its toggle takes a click, so it can't be equipped.
+        Assert.Contains("Icon is covered by HUDParent/LobbyUI/SkillList/Content/SkillButton/Lock", g.Run("click SkillButton/Icon#" + k));
+        Assert.Contains("covered by", g.Run("click SkillButton#" + k));
+        Equip(g, k, 1);
+        Assert.DoesNotContain(d.nSN, Save.ltSelectSkill);
+        Assert.Equal(items.Count(b => !b.bLock), g.Run("show").Split('\n').Count(l => l.StartsWith("[button]") && l.EndsWith("SkillButton/Icon")));
         g.Run("click SkillButton/Lock");
         Assert.Contains("MessageBoxUI/Message: 起开！该技能在第" + d.m_nCopeSceneIndex + "关才能解锁！\\n【" + d.m_strSkillName + "】：" + d.strDescribe, g.Run("show"));
         bool called = false;
@@ -169,6 +177,9 @@ public class JobTests
         Assert.Contains("CopeButton/Name: 青青草原", show);
         Assert.Contains("CopeButton/Name: 恶魔巢穴", show);
         Assert.Single(show.Split('\n'), l => l.EndsWith("CopeButton/Lock"));
+        Assert.Single(show.Split('\n'), l => l.StartsWith("[button]") && l.EndsWith("/CopeButton"));
+        Assert.Contains("CopeButton is covered by HUDParent/LobbyUI/CopeList/Content/CopeButton/Lock", g.Run("click CopeButton#2", "wait 0.5"));
+        Assert.DoesNotContain("Loading", g.Run("show"));
         Assert.Contains("通过本关卡可以获得 【召唤守卫】，【黑洞】，【爆裂傀儡】吆~", g.Run("click CopeButton/Lock", "show"));
         g.Run("click MessageBoxUI/OK", "click CopeButton", "wait 0.5");
         show = g.Run("show");

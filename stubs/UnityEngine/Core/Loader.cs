@@ -77,6 +77,7 @@ namespace UnityEngine
             if (Has("layer", out v)) go.layer = v.GetInt32();
             if (Has("active", out v)) go.bActive = v.GetBoolean();
             Transform t = go.aTransform;
+            if (Has("stretch", out v) && t is RectTransform rt) rt.stretch = v.GetBoolean();
             if (parent != null) t.SetParent(parent, false);
             if (Has("position", out v)) t.localPosition = (Vector3)Conv(typeof(Vector3), v, null, null);
             if (Has("rotation", out v)) t.localRotation = Quaternion.Euler(0, 0, v.GetSingle());

@@ -123,5 +123,7 @@ namespace UnityEngine
             get { return new Vector2(localPosition.x, localPosition.y); }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
+        // Set by the data's "stretch": the anchors are the parent's corners, so the rect covers its parent.
+        public bool stretch;
     }
 }
