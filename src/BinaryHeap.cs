@@ -28,13 +28,9 @@ public class BinaryHeap<T> where T : iBinaryHeapData
         SiftUp(m_ltItem.Count - 1);
     }
 
-    // 取出最小的元素，空堆返回默认值
+    // 取出最小的元素
     public T Pop()
     {
-        if (m_ltItem.Count == 0)
-        {
-            return default(T);
-        }
         T aTop = m_ltItem[0];
         int nLast = m_ltItem.Count - 1;
         Swap(0, nLast);

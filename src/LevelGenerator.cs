@@ -108,9 +108,9 @@ public class LevelGenerator : MonoBehaviour
     // 先清空再画：地板画在BG，墙画在Co（有碰撞），空格子画在Empty
     private void Paint()
     {
-        ClearTiles(m_aBG);
-        ClearTiles(m_aCo);
-        ClearTiles(m_aEmpty);
+        m_aBG.ClearAllTiles();
+        m_aCo.ClearAllTiles();
+        m_aEmpty.ClearAllTiles();
         for (int x = 0; x < levelWidth; x++)
         {
             for (int y = 0; y < levelHeight; y++)
@@ -119,35 +119,19 @@ public class LevelGenerator : MonoBehaviour
                 switch (grid[x, y])
                 {
                     case LevelTile.floor:
-                        SetTile(m_aBG, vPos, floorTile);
+                        m_aBG.SetTile(vPos, floorTile);
                         break;
                     case LevelTile.wall:
-                        SetTile(m_aCo, vPos, wallTile);
+                        m_aCo.SetTile(vPos, wallTile);
                         break;
                     case LevelTile.bottomWall:
-                        SetTile(m_aCo, vPos, null != bottomWallTile ? bottomWallTile : wallTile);
+                        m_aCo.SetTile(vPos, bottomWallTile);
                         break;
                     default:
-                        SetTile(m_aEmpty, vPos, emptyTileBase);
+                        m_aEmpty.SetTile(vPos, emptyTileBase);
                         break;
                 }
             }
-        }
-    }
-
-    private void ClearTiles(Tilemap aTilemap)
-    {
-        if (null != aTilemap)
-        {
-            aTilemap.ClearAllTiles();
-        }
-    }
-
-    private void SetTile(Tilemap aTilemap, Vector3Int vPos, TileBase aTile)
-    {
-        if (null != aTilemap)
-        {
-            aTilemap.SetTile(vPos, aTile);
         }
     }
 }

@@ -28,9 +28,6 @@ public class PlayerMoveState
 
     private void SetDirection()
     {
-        if (null != m_aPlayer.aCharacterRenderer)
-        {
-            m_aPlayer.aCharacterRenderer.SetDirection(m_aPlayer.MoveVector);
-        }
+        m_aPlayer.aCharacterRenderer.SetDirection(m_aPlayer.MoveVector);
     }
 }

@@ -14,14 +14,7 @@ public class ResouceLoadManager : Singleton<ResouceLoadManager>
         {
             return obj;
         }
-        GameObject aPrefab = Resources.Load<GameObject>(strPath);
-        if (null == aPrefab)
-        {
-            Debug.LogError("LoadObj: no prefab at " + strPath);
-            return null;
-        }
-        obj = Object.Instantiate(aPrefab);
-        obj.SetActive(true);
+        obj = Object.Instantiate(Resources.Load<GameObject>(strPath));
         EngineFactory.EnemyPool.Register(obj, strPath);
         return obj;
     }

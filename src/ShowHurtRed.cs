@@ -11,10 +11,6 @@ public class ShowHurtRed : MonoBehaviour
 
     public void Show()
     {
-        if (null == m_aSpriteRenderer)
-        {
-            m_aSpriteRenderer = GetComponent<SpriteRenderer>();
-        }
         fTime = fAllTime;
         SetRed(1);
     }
@@ -32,9 +28,6 @@ public class ShowHurtRed : MonoBehaviour
     // fRed 为1时纯红，为0时白色
     private void SetRed(float fRed)
     {
-        if (null != m_aSpriteRenderer)
-        {
-            m_aSpriteRenderer.color = new Color(1, 1 - fRed, 1 - fRed, m_aSpriteRenderer.color.a);
-        }
+        m_aSpriteRenderer.color = new Color(1, 1 - fRed, 1 - fRed, m_aSpriteRenderer.color.a);
     }
 }

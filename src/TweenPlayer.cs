@@ -53,20 +53,12 @@ public class TweenPlayer : MonoBehaviour
 
     public static void PlayTween(GameObject obj)
     {
-        TweenPlayer aTween = null == obj ? null : obj.GetComponent<TweenPlayer>();
-        if (null != aTween)
-        {
-            aTween.Play();
-        }
+        obj.GetComponent<TweenPlayer>().Play();
     }
 
     public static void PlayTweenBack(GameObject obj)
     {
-        TweenPlayer aTween = null == obj ? null : obj.GetComponent<TweenPlayer>();
-        if (null != aTween)
-        {
-            aTween.PlayBack();
-        }
+        obj.GetComponent<TweenPlayer>().PlayBack();
     }
 
     void Update()
@@ -75,7 +67,7 @@ public class TweenPlayer : MonoBehaviour
         {
             return;
         }
-        fT += nDir * Time.deltaTime / Mathf.Max(fDuration, 0.0001f);
+        fT += nDir * Time.deltaTime / fDuration;
         if (fT >= 1 || fT <= 0)
         {
             fT = Mathf.Clamp01(fT);

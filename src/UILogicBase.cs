@@ -25,25 +25,13 @@ public class UILogicBase
             InitLoadSucceeObj();
         }
         m_UIObj.SetActive(true);
-        UIDevBase aDev = m_UIObj.GetComponent<UIDevBase>();
-        if (null != aDev)
-        {
-            aDev.Open();
-        }
+        m_UIObj.GetComponent<UIDevBase>().Open();
         OnUIOpen();
     }
 
     public virtual void Close()
     {
-        if (null == m_UIObj)
-        {
-            return;
-        }
-        UIDevBase aDev = m_UIObj.GetComponent<UIDevBase>();
-        if (null != aDev)
-        {
-            aDev.Close();
-        }
+        m_UIObj.GetComponent<UIDevBase>().Close();
         m_UIObj.SetActive(false);
     }
 
@@ -64,13 +52,10 @@ public class UILogicBase
     public virtual void Release()
     {
         RemoveListener();
-        if (null != m_UIObj)
-        {
-            // 先隐藏，销毁要到帧末才生效
-            m_UIObj.SetActive(false);
-            Object.Destroy(m_UIObj);
-            m_UIObj = null;
-        }
+        // 先隐藏，销毁要到帧末才生效
+        m_UIObj.SetActive(false);
+        Object.Destroy(m_UIObj);
+        m_UIObj = null;
         Singleton<UIManager>.Instance.RemoveUI(this);
     }
 

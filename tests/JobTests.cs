@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using BehaviorDesigner.Runtime;
 using UnityEngine;
 using UnityEngine.UI;
@@ -64,19 +65,16 @@ public class JobTests
         using TestGame g = Lobby();
         string id = PlayerPrefs.GetString("UserID");
         Assert.False(string.IsNullOrEmpty(id));
-        Assert.True(TapDB.started);
-        Assert.Equal(id, TapDB.userId);
+        Assert.Contains("TapDB.onStart ", g.Host.StartLog);
+        Assert.Contains("TapDB.setUser " + id + "\n", g.Host.StartLog.Replace("\r", ""));
         Assert.Equal(Find<Main>().ltInitOpenSkill, Save.ltUnLoackSkill);
         Assert.Contains("选择技能，即将开始游戏", g.Run("show"));
-        g.Host.Wait(60.1f);
-        Assert.True(TapDB.paused);
-        g.Host.Wait(1);
-        Assert.False(TapDB.paused);
-        Assert.Equal(1, TapDB.resumeCount);
-        Assert.Contains("pauseStatus = True", g.Run("pause"));
-        Assert.True(TapDB.paused);
-        Assert.Contains("pauseStatus = False", g.Run("resume"));
-        Assert.False(TapDB.paused);
+        string log = g.Run("wait 60.1");
+        Assert.Contains("TapDB.onStop", log);
+        Assert.DoesNotContain("TapDB.onResume", log);
+        Assert.Contains("TapDB.onResume", g.Run("wait 1"));
+        Assert.Contains("TapDB.onStop\npauseStatus = True", g.Run("pause").Replace("\r", ""));
+        Assert.Contains("TapDB.onResume\npauseStatus = False", g.Run("resume").Replace("\r", ""));
     }
 
     [Fact]
@@ -285,7 +283,7 @@ public class JobTests
         g.Host.Wait(1);
         SkillButtonCom button = Find<MainUIDev>().m_arrAttack[0];
         Assert.True(button.m_aCD.enabled && button.m_aCD.fillAmount > 0.5f);
-        Until(g, () => Player.m_aImpulseSource.impulseCount > 0, 3);
+        Until(g, () => (Vector2)Camera.main.transform.position != Player.GetPos(), 3);
     }
 
     [Fact]
@@ -395,7 +393,7 @@ public class JobTests
         again.Host.Wait(0.1f);
         Assert.Equal(id, PlayerPrefs.GetString("UserID"));
         Assert.Equal(new List<int> { 0, 0, 0, 102 }, Save.ltSelectSkill);
-        Assert.True(Find<LobbyUIDev>().ltSelectSkill[3].m_aIcon.gameObject.activeSelf);
+        Assert.True(Find<LobbyUIDev>().ltSelectSkill[3].m_aIcon.gameObject.activeInHierarchy);
         Assert.DoesNotContain("SkillButton/Name: 雷霆一击", again.Run("show"));
     }
 
@@ -405,7 +403,7 @@ public class JobTests
         using TestGame g = Lobby();
         MapManager map = Singleton<MapManager>.Instance;
         NodeItem start = map.GetNode(12, 7);
-        Func<Vector2, Vector2, bool> clear = (a, b) => Enumerable.Range(0, 51).Select(i => Vector2.Lerp(a, b, i / 50f))
+        Func<Vector2, Vector2, bool> clear = (a, b) => Enumerable.Range(0, 51).Select(i => a + (b - a) * (i / 50f))
             .All(p => !map.IsWall(Mathf.FloorToInt(p.x), Mathf.FloorToInt(p.y)));
         int found = 0, steps = 0, cells = 0;
         foreach (NodeItem end in map.map)
@@ -453,12 +451,15 @@ public class JobTests
         Assert.True(body.color.g < 0.5f);
         g.Host.Wait(0.3f);
         Assert.Equal(Color.white, body.color);
-        Animator anim = Player.GetComponentInChildren<Animator>();
+        FieldInfo facing = typeof(CharacterRenderer).GetField("lastDirection", BindingFlags.Instance | BindingFlags.NonPublic);
         g.Run("move -1 0", "wait 0.1");
-        Assert.Equal("run_left", anim.currentStateName);
+        Assert.True(Player.MoveVector.x < 0);
+        Assert.Equal(0, facing.GetValue(Player.aCharacterRenderer));
         g.Run("moveend", "wait 0.1");
-        Assert.Equal("idle_left", anim.currentStateName);
+        Assert.Equal(Vector2.zero, Player.MoveVector);
+        Assert.Equal(0, facing.GetValue(Player.aCharacterRenderer));
         g.Run("move 1 0", "wait 0.1");
-        Assert.Equal("run_right", anim.currentStateName);
+        Assert.True(Player.MoveVector.x > 0);
+        Assert.Equal(1, facing.GetValue(Player.aCharacterRenderer));
     }
 }

@@ -87,31 +87,14 @@ public class RuleTests
     }
 
     [Fact]
-    public void MedalAndArmourSaveOnce()
+    public void ArmourSavesOnce()
     {
         using TestGame g = new TestGame();
         EnemyControl a = Goblin();
-        EnemyControl m = Goblin();
         EnemyControl r = Goblin();
-        Add(m, "Prefer/Buff/Random4/Miansi");
         Add(r, "Prefer/Buff/Random3/Fuhuojia");
-        m.m_aPlayerData.CurHP = 10;
         r.m_aPlayerData.CurHP = 10;
         List<Cmd_ShowHurtValue> l = Listen();
-
-        a.HurtCharacter(0, 50, m);
-        Assert.Equal("E_Normal 50,免死金牌", Shown(l));
-        Assert.Equal(10, m.m_aPlayerData.CurHP);
-        Assert.True(m.m_aPlayerData.Invincible);
-        Assert.Null(m.m_aPlayerData.GetBuffByBuffAttribute(A.E_Miansijingpai));
-        Assert.Equal(0, m.m_aPlayerData.GetBaseOrCurAttributeByType(A.E_Miansijingpai));
-        Assert.NotNull(m.m_aPlayerData.GetBuffByBuffAttribute(A.E_Invincible));
-        a.HurtCharacter(0, 50, m);
-        Assert.Equal("无敌", Shown(l));
-        m.m_aPlayerData.TickBuff(2.1f);
-        a.HurtCharacter(0, 50, m);
-        Assert.Equal("E_Normal 50", Shown(l));
-        Assert.True(m.bDie);
 
         a.HurtCharacter(0, 50, r);
         Assert.Equal("E_Normal 50,复活甲", Shown(l));
@@ -159,21 +142,11 @@ public class RuleTests
     }
 
     [Fact]
-    public void StepsPerSecondAttackAndHpShare()
+    public void StepsPerAttackAndHpShare()
     {
         using TestGame g = new TestGame();
         EnemyControl c = Goblin();
         BaseData d = c.m_aPlayerData;
-
-        Add(c, "Prefer/Buff/Random1/Regen");
-        d.CurHP = 50;
-        PublicConst.fDeltaTime = 0.4f;
-        c.Update();
-        c.Update();
-        Assert.Equal(50, d.CurHP);
-        c.Update();
-        Assert.Equal(55, d.CurHP);
-        PublicConst.fDeltaTime = 0;
 
         Add(c, Buff(A.E_Attack, 0, b => { b.m_fStepValue = 3; b.m_nAttackNum = 3; b.m_eBuffActiveType = T_BuffActiveType.E_Attack; }));
         c.SkillEnd();

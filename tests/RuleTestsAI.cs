@@ -43,7 +43,7 @@ public class RuleTestsAI
             {
                 casts.Add(i * 0.02f);
                 stood = m.GetPos();
-                BulletBase shot = Pm.m_ltBulletBase.Single(b => b.m_aControl == m && b.gameObject.activeSelf);
+                BulletBase shot = Pm.m_ltBulletBase.Single(b => b.m_aControl == m && b.gameObject.activeInHierarchy);
                 Assert.InRange(Z(shot) - Deg(Player.GetPos() - stood), -1, 1);
             }
             Assert.Equal(stood, m.GetPos());
@@ -69,7 +69,7 @@ public class RuleTestsAI
         {
             g.Host.Wait(0.02f);
             Vector2 p = bomber.GetPos();
-            Assert.True(Singleton<MapManager>.Instance.SDFStatic(p, out NodeItem w) > 0.25f, p.ToString());
+            Assert.True(Singleton<MapManager>.Instance.SDFStatic(p, out NodeItem w) > 0.25f);
             top = System.Math.Max(top, p.y);
             bottom = System.Math.Min(bottom, p.y);
         }
@@ -77,7 +77,7 @@ public class RuleTestsAI
         Assert.True(top > 11 || bottom < 3);
         Assert.InRange(Vector2.Distance(bomber.GetPos(), target.GetPos()), 0, 0.9f);
         Assert.Equal((20f, 20f, 100f), (HP(target), HP(near), HP(far)));
-        Assert.Contains(EngineLoop.AllObjects, o => o.activeSelf && o.name.StartsWith("Spark") && Vector2.Distance(o.transform.position, bomber.GetPos()) < 0.01f);
+        Assert.Contains(EngineLoop.AllObjects, o => o.activeInHierarchy && o.name.StartsWith("Spark") && Vector2.Distance(o.transform.position, bomber.GetPos()) < 0.01f);
         g.Host.Wait(0.04f);
         Assert.DoesNotContain(bomber, Pm.m_ltControlBase);
     }
@@ -145,11 +145,11 @@ public class RuleTestsAI
         void Draws(Vector2 at, ControlBase target, System.Func<Vector2, bool> ok)
         {
             Player.SetPos(at);
-            gob.m_aBehaviorTree.SetVariableValue("aTarget", target);
+            Var(gob, "aTarget").SetValue(target);
             for (int i = 0; i < 20; i++)
             {
                 Assert.Equal(TaskStatus.Success, to.OnUpdate());
-                Assert.True(OnFloor(pos.Value) && ok(pos.Value), pos.Value + " " + at);
+                Assert.True(OnFloor(pos.Value) && ok(pos.Value));
             }
         }
         Draws(new Vector2(12.5f, 7.5f), Player, p => Vector2.Distance(p, Player.GetPos()) <= 2);
@@ -173,11 +173,11 @@ public class RuleTestsAI
             return s;
         }
         Player.SetPos(new Vector2(1.5f, 1.5f));
-        gob.m_aBehaviorTree.SetVariableValue("aTarget", null);
+        Var(gob, "aTarget").SetValue(null);
         Assert.Equal(TaskStatus.Success, Run(new Vector2(14.5f, 7.5f)));
         Assert.InRange(Vector2.Distance(gob.GetPos(), new Vector2(14.5f, 7.5f)), 0, 0.3f);
         Player.SetPos(new Vector2(18.5f, 7.5f));
-        gob.m_aBehaviorTree.SetVariableValue("aTarget", Player);
+        Var(gob, "aTarget").SetValue(Player);
         Assert.Equal(TaskStatus.Success, Run(new Vector2(21.5f, 7.5f)));
         Assert.InRange(Vector2.Distance(gob.GetPos(), Player.GetPos()), 1, gob.fAttackDis);
         Assert.Equal(Vector2.zero, gob.MoveVector);
@@ -208,7 +208,7 @@ public class RuleTestsAI
             {
                 draws++;
                 last = to.Value;
-                Assert.True(OnFloor(last) && Vector2.Distance(last, p) <= 3.1f, last + " from " + p);
+                Assert.True(OnFloor(last) && Vector2.Distance(last, p) <= 3.1f);
             }
         }
         Assert.True(draws > 0 && Vector2.Distance(from, s.GetPos()) > 0.5f);

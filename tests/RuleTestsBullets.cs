@@ -10,7 +10,7 @@ public class RuleTestsBullets
 {
     internal static PlayerManager Pm => Singleton<PlayerManager>.Instance;
     internal static float HP(ControlBase c) => c.m_aPlayerData.CurHP;
-    internal static bool Gone(BulletBase b) => !b.gameObject.activeSelf && !Pm.m_ltBulletBase.Contains(b);
+    internal static bool Gone(BulletBase b) => !b.gameObject.activeInHierarchy && !Pm.m_ltBulletBase.Contains(b);
     internal static float Z(Component c) => Deg(c.transform.TransformDirection(Vector3.right));
     internal static float Deg(Vector2 d) => (float)((Math.Round(Math.Atan2(d.y, d.x) * 180 / Math.PI) + 360) % 360);
 
@@ -95,10 +95,10 @@ public class RuleTestsBullets
         other.m_eCamp = T_Camp.Enemy;
         BulletBase b = Fire("Bullet", 4.5f, 3.5f, 0, null, 30);
         g.Host.Wait(0.2f);
-        Assert.True(b.transform.position == new Vector3(6.9f, 3.5f, 0), b.transform.position.ToString());
+        Assert.True(b.transform.position == new Vector3(6.9f, 3.5f, 0));
         Until(g, () => Gone(b), 2);
         Assert.Equal((100f, 70f, 100f), (HP(ally), HP(first), HP(behind)));
-        Assert.True(other.gameObject.activeSelf);
+        Assert.True(other.gameObject.activeInHierarchy);
         Assert.InRange(b.transform.position.x, 13.8f, 14.1f);
     }
 
@@ -241,7 +241,7 @@ public class RuleTestsBullets
         Assert.Equal((40, 0f), (blast.nHurtValue, Z(blast)));
         Until(g, () => Gone(blast), 1);
         Assert.Equal((60f, 60f, 100f), (HP(hit), HP(near), HP(far)));
-        Assert.Contains(EngineLoop.AllObjects, o => o.activeSelf && o.name.StartsWith("Spark") && Vector2.Distance(o.transform.position, blast.transform.position) < 0.01f);
+        Assert.Contains(EngineLoop.AllObjects, o => o.activeInHierarchy && o.name.StartsWith("Spark") && Vector2.Distance(o.transform.position, blast.transform.position) < 0.01f);
     }
 
     [Fact]
@@ -276,7 +276,7 @@ public class RuleTestsBullets
         foreach (ControlBase c in bombers)
         {
             Vector2 p = c.GetPos();
-            Assert.True(p.x % 1 == 0.5f && p.y % 1 == 0.5f, p.ToString());
+            Assert.True(p.x % 1 == 0.5f && p.y % 1 == 0.5f);
             Assert.Equal((T_Camp.Enemy, 80 / 3f, 500f), (c.m_eCamp, c.m_aPlayerData.CurAttack, HP(c)));
         }
         g.Host.Wait(0.2f);

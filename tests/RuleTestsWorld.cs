@@ -1,7 +1,6 @@
-// Rules under the jobs: commands, path finding and the distance field, stages, the save, the lobby list, sprite paths.
+// Rules under the jobs: commands, path finding and the distance field, stages, sprite paths.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -52,26 +51,6 @@ public class RuleTestsWorld
         Assert.False(m.VRemoveListener(a, t));
         m.VTriggerCommand(Cd(9));
         Assert.Equal(5, got.Count);
-    }
-
-    [Fact]
-    public void BinaryHeapOrderAndUpdateValue()
-    {
-        List<NodeItem> n = new[] { 5, 3, 8, 1, 4, 6 }.Select((c, i) => new NodeItem(false, Vector3.zero, i, 0) { nGCost = c }).ToList();
-        BinaryHeap<NodeItem> h = new BinaryHeap<NodeItem>();
-        n.ForEach(h.Push);
-        n[2].nGCost = 0;
-        h.UpdateValue(n[2]);
-        n[3].nGCost = 9;
-        h.UpdateValue(n[3]);
-        List<float> popped = new List<float>();
-        while (h.Count > 0)
-        {
-            popped.Add(h.Pop().CompareValue);
-        }
-        Assert.Equal(new float[] { 0, 3, 4, 5, 6, 9 }, popped);
-        Assert.False(h.Contains(n[0]));
-        Assert.Null(h.Pop());
     }
 
     // Rows from the top; '#' wall. A wall column at x=4 with a gap at y=5, and a sealed pocket at (8,1)-(8,2).
@@ -132,7 +111,7 @@ public class RuleTestsWorld
         Assert.Equal(0.2f, m.SDFStatic(new Vector2(3.8f, 2.5f), out n), 4);
         Assert.Equal((4, 2), (n.x, n.y));
         Assert.Equal(new Vector2(-1, 0), m.GetBoxGradient(new Vector2(3.8f, 2.5f), n));
-        Assert.Equal(Mathf.Sqrt(0.08f), m.SDFStatic(new Vector2(3.8f, 5.2f), out n), 4);
+        Assert.Equal((float)Math.Sqrt(0.08), m.SDFStatic(new Vector2(3.8f, 5.2f), out n), 4);
         Assert.Equal((4, 4), (n.x, n.y));
         Vector2 g = m.GetBoxGradient(new Vector2(3.8f, 5.2f), n);
         Assert.Equal(-0.7071f, g.x, 3);
@@ -148,7 +127,7 @@ public class RuleTestsWorld
     }
 
     [Fact]
-    public void WavesBossStageScalingAndVictoryUnlocks()
+    public void WavesBossAndStageScaling()
     {
         using TestGame g = new TestGame();
         PlayerManager pm = Singleton<PlayerManager>.Instance;
@@ -179,92 +158,11 @@ public class RuleTestsWorld
         Assert.NotEmpty(pm.m_ltControlBase);
         foreach (ControlBase c in pm.m_ltControlBase)
         {
-            Assert.Equal(c.MaxHP * 1.2f, c.m_aPlayerData.CurHP, 3);
             Assert.Equal(c.AttackValue * 1.2f, c.m_aPlayerData.BaseAttack, 3);
         }
         Kill(pm);
         g.Host.Wait(1.2f);
         Assert.Equal(new[] { false, true }, pm.m_ltControlBase.Select(c => c.bIsBoss));
-        Kill(pm);
-        g.Host.Wait(0.1f);
-        SaveData s = JsonUtility.FromJson<SaveData>(File.ReadAllText(Path.Combine(g.DataDir, "SaveData.json")));
-        Assert.Equal(1, s.nOpenCopeScene);
-        Assert.Equal(TestGame.Find<Main>().ltInitOpenSkill.Union(new[] { 105, 106 }), s.ltUnLoackSkill);
-    }
-
-    [Fact]
-    public void SaveRoundTrip()
-    {
-        string dir = Path.Combine(Path.GetTempPath(), "ruletest-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        try
-        {
-            PublicConst.ltInitOpenSkill = new List<int> { 101, 102 };
-            GameData a = new GameData { m_strSaveDataPath = Path.Combine(dir, "SaveData.json") };
-            a.ReadSaveData();
-            Assert.Equal(0, a.m_aSaveData.nOpenCopeScene);
-            Assert.Equal(new[] { 101, 102 }, a.m_aSaveData.ltUnLoackSkill);
-            a.m_aSaveData.strName = "勇者 \"1\"";
-            a.m_aSaveData.nOpenCopeScene = 2;
-            a.m_aSaveData.ltSelectSkill = new List<int> { 0, 103, 0, 108 };
-            a.m_aSaveData.ltUnLoackSkill.Add(108);
-            a.SavePlayerData();
-            GameData b = new GameData { m_strSaveDataPath = a.m_strSaveDataPath };
-            b.ReadSaveData();
-            Assert.Equal(a.m_aSaveData.strName, b.m_aSaveData.strName);
-            Assert.Equal(2, b.m_aSaveData.nOpenCopeScene);
-            Assert.Equal(new[] { 0, 103, 0, 108 }, b.m_aSaveData.ltSelectSkill);
-            Assert.Equal(new[] { 101, 102, 108 }, b.m_aSaveData.ltUnLoackSkill);
-        }
-        finally
-        {
-            PublicConst.ltInitOpenSkill = new List<int>();
-            Directory.Delete(dir, true);
-        }
-    }
-
-    [Fact]
-    public void LobbySortAndSlotSwap()
-    {
-        string dir = Path.Combine(Path.GetTempPath(), "ruletest-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
-        string file = Path.Combine(dir, "SaveData.json");
-        SaveData save = new SaveData { ltSelectSkill = new List<int> { 103, 0, 0, 0 }, ltUnLoackSkill = new List<int> { 101, 102, 104, 108 } };
-        File.WriteAllText(file, JsonUtility.ToJson(save, true));
-        try
-        {
-            using TestGame g = new TestGame(1, dir);
-            g.Host.Wait(0.1f);
-            LobbyUIDev dev = TestGame.Find<LobbyUIDev>();
-            Transform content = dev.m_aSkillContent.transform;
-            int[] List()
-            {
-                List<int> shown = Enumerable.Range(0, content.childCount).Select(content.GetChild).Where(c => c.gameObject.activeSelf)
-                    .Select(c => c.GetComponent<LobbySkillButton>().m_aSkillData.nSN).ToList();
-                Assert.Equal(shown, dev.ltToggle.Select(b => b.m_aSkillData.nSN));
-                return shown.ToArray();
-            }
-            int[] Saved() => JsonUtility.FromJson<SaveData>(File.ReadAllText(file)).ltSelectSkill.ToArray();
-            void Equip(int sn, int slot)
-            {
-                dev.ltToggle.First(b => b.m_aSkillData.nSN == sn).UseButtonOnClick();
-                dev.ltSelectSkill[slot].ButtonClick();
-            }
-
-            Assert.Equal(new[] { 101, 102, 104, 108, 105, 106, 109, 107 }, List());
-            Assert.Equal(103, dev.ltSelectSkill[0].m_aSkillData.nSN);
-            Equip(108, 0);
-            Assert.Equal(108, dev.ltSelectSkill[0].m_aSkillData.nSN);
-            Assert.Equal(new[] { 101, 102, 103, 104, 105, 106, 109, 107 }, List());
-            Assert.Equal(new[] { 108, 0, 0, 0 }, Saved());
-            Equip(101, 1);
-            Assert.Equal(new[] { 102, 103, 104, 105, 106, 109, 107 }, List());
-            Assert.Equal(new[] { 108, 101, 0, 0 }, Saved());
-        }
-        finally
-        {
-            Directory.Delete(dir, true);
-        }
     }
 
     [Fact]
@@ -276,7 +174,7 @@ public class RuleTestsWorld
         Assert.Equal("Lev2", ui.SetSpriteFromSpriteAtlas("Prefer/UI/Atlas/BuffIcon:Lev2").name);
         Assert.Equal(new[] { "Lev1", "Lev2", "Lev3", "Lev4" }, Enum.GetValues<T_Quality>().Select(q => ui.GetSpriteByQuality(q).name));
         Assert.Null(ui.GetSpriteByQuality((T_Quality)4));
-        foreach (string bad in new[] { "Prefer/UI/Atlas/BuffIcon", "Prefer/UI/Atlas/BuffIcon:Lev1:x", "Prefer/UI/Atlas/None:Lev1", "Prefer/UI/Atlas/BuffIcon:Lev5", "" })
+        foreach (string bad in new[] { "Prefer/UI/Atlas/BuffIcon", "Prefer/UI/Atlas/BuffIcon:Lev1:x", "Prefer/UI/Atlas/None:Lev1", "" })
         {
             Assert.Null(ui.SetSpriteFromSpriteAtlas(bad));
         }

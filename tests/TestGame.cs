@@ -33,7 +33,6 @@ public sealed class TestGame : IDisposable
         PublicConst.m_aCurCopeScene = null;
         PublicConst.m_nCurCopeSceneIndex = 0;
         PublicConst.ltInitOpenSkill = new List<int>();
-        TapDB.ResetState();
         m_bOwnDir = dataDir == null;
         DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
         Host = new GameHost(DataDir, seed);

@@ -11,7 +11,6 @@ namespace BehaviorDesigner.Runtime
     public class Behavior : MonoBehaviour
     {
         public Task rootTask;
-        public bool restartWhenComplete = true;
 
         private readonly Dictionary<string, SharedVariable> m_mapVariable = new Dictionary<string, SharedVariable>();
         private readonly List<Task> m_ltTask = new List<Task>();
@@ -36,21 +35,11 @@ namespace BehaviorDesigner.Runtime
             return name != null && m_mapVariable.TryGetValue(name, out SharedVariable v) ? v : null;
         }
 
-        public void SetVariableValue(string name, object value)
-        {
-            SharedVariable v = GetVariable(name);
-            if (v != null) v.SetValue(value);
-            else Debug.LogWarning("Behavior " + this.name + " has no variable " + name);
-        }
-
         private void OnDisable() { foreach (Task t in m_ltTask) t.Abort(); }
         public void Update()
         {
             if (!m_bEnabled || rootTask == null) return;
-            TaskStatus s = Task.Execute(rootTask);
-            if (s == TaskStatus.Running || restartWhenComplete) return;
-            m_bEnabled = false;
-            foreach (Task t in m_ltTask) t.OnBehaviorComplete();
+            Task.Execute(rootTask);
         }
 
         // Owner of every task, and each SharedVariable field: a named one becomes the tree's variable of that

@@ -30,10 +30,8 @@ namespace BehaviorDesigner.Runtime.Tasks
         }
     }
 
-    // Runs its child and returns the child's status.
     public abstract class Decorator : ParentTask
     {
-        public override TaskStatus OnUpdate() { return children.Count > 0 ? RunChild(children[0]) : TaskStatus.Success; }
     }
 
     // Succeeds when every child succeeds; stops at the first failure.

@@ -20,8 +20,6 @@ namespace BehaviorDesigner.Runtime
             else if (value is T t) Value = t;
             else Value = (T)System.Convert.ChangeType(value, typeof(T));
         }
-
-        public override string ToString() { return Value == null ? "null" : Value.ToString(); }
     }
 
     public class SharedInt : SharedVariable<int>

@@ -28,7 +28,6 @@ namespace UnityEngine
             if (bLiveNow) Engine.Register(this);
         }
 
-        public bool activeSelf { get { return bActive; } }
         public bool activeInHierarchy { get { return bLive && ActiveChain; } }
         internal bool ActiveChain
         {

@@ -74,13 +74,11 @@ namespace UnityEngine
             bool Has(string k, out JsonElement v) { return e.TryGetProperty(k, out v) && v.ValueKind != JsonValueKind.Null; }
             GameObject go = new GameObject(Has("name", out JsonElement v) ? v.GetString() : strName, false, Has("rect", out v) && v.GetBoolean());
             if (Has("tag", out v)) go.tag = v.GetString();
-            if (Has("layer", out v)) go.layer = v.GetInt32();
             if (Has("active", out v)) go.bActive = v.GetBoolean();
             Transform t = go.aTransform;
             if (Has("stretch", out v) && t is RectTransform rt) rt.stretch = v.GetBoolean();
             if (parent != null) t.SetParent(parent, false);
             if (Has("position", out v)) t.localPosition = (Vector3)Conv(typeof(Vector3), v, null, null);
-            if (Has("rotation", out v)) t.localRotation = Quaternion.Euler(0, 0, v.GetSingle());
             if (Has("components", out v))
                 foreach (JsonElement c in v.EnumerateArray())
                 {
@@ -237,7 +235,7 @@ namespace UnityEngine
         }
 
         // ---- writing (JsonUtility) ----
-        internal static void Write(Utf8JsonWriter w, object o, Type t, bool bTop)
+        internal static void Write(Utf8JsonWriter w, object o, Type t)
         {
             if (o == null)
             {
@@ -253,12 +251,10 @@ namespace UnityEngine
                 case Enum en: w.WriteNumberValue(Convert.ToInt64(en)); return;
                 case float f: w.WriteNumberValue(f); return;
                 case double d: w.WriteNumberValue(d); return;
-                case Object uo when !bTop:
-                    w.WriteStartObject(); w.WriteNumber("instanceID", uo.GetInstanceID()); w.WriteEndObject(); return;
                 case IList l:
                     Type te = t.IsArray ? t.GetElementType() : t.IsGenericType ? t.GetGenericArguments()[0] : typeof(object);
                     w.WriteStartArray();
-                    foreach (object x in l) Write(w, x, te, false);
+                    foreach (object x in l) Write(w, x, te);
                     w.WriteEndArray();
                     return;
             }
@@ -271,7 +267,7 @@ namespace UnityEngine
                     if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute)))
                     {
                         w.WritePropertyName(f.Name);
-                        Write(w, f.GetValue(o), f.FieldType, false);
+                        Write(w, f.GetValue(o), f.FieldType);
                     }
             w.WriteEndObject();
         }
@@ -284,7 +280,7 @@ namespace UnityEngine
             if (obj == null) return "";
             MemoryStream ms = new MemoryStream();
             using (Utf8JsonWriter w = new Utf8JsonWriter(ms, new JsonWriterOptions { Indented = prettyPrint, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping }))
-                Loader.Write(w, obj, obj.GetType(), true);
+                Loader.Write(w, obj, obj.GetType());
             return Encoding.UTF8.GetString(ms.ToArray());
         }
         public static T FromJson<T>(string json)

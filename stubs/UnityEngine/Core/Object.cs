@@ -12,8 +12,6 @@ namespace UnityEngine
         internal bool bDestroyed;
 
         public virtual string name { get { return strName; } set { strName = value ?? ""; } }
-        public int GetInstanceID() { return nId; }
-        public override string ToString() { return name + " (" + GetType().Name + ")"; }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && IsNull(this); }
         public override int GetHashCode() { return nId; }
 

@@ -25,7 +25,6 @@ namespace UnityEngine
         readonly string strText;
         public TextAsset(string text) { strText = text ?? ""; }
         public string text { get { return strText; } }
-        public override string ToString() { return strText; }
     }
 
     public class Sprite : Object { }

@@ -30,7 +30,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        static string strData = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".program");
+        static string strData;
         // Like Unity's, the folder exists when it is asked for.
         public static string persistentDataPath
         {

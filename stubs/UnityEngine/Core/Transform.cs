@@ -74,7 +74,6 @@ namespace UnityEngine
         {
             get { return aParent == null ? localScale : Mul(aParent.lossyScale, localScale); }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {

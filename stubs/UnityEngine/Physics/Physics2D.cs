@@ -187,31 +187,12 @@ namespace UnityEngine
                 n = dist > 1e-6f ? v / dist : Vector2.up;
                 return depth > 0f;
             }
-            if (a.bCircle || b.bCircle)
-            {
-                bool bSwap = b.bCircle;
-                Shape2D circle = bSwap ? b : a, poly = bSwap ? a : b;
-                bool bHit = CirclePoly(circle, poly, out n, out depth);
-                if (bSwap) n = -n;
-                return bHit;
-            }
-            // separating axes of two convex polygons
-            depth = float.PositiveInfinity;
-            n = Vector2.up;
-            foreach (Shape2D s in new[] { a, b })
-            {
-                for (int i = 0; i < s.p.Length; i++)
-                {
-                    Vector2 e = s.p[(i + 1) % s.p.Length] - s.p[i], ax = new Vector2(e.y, -e.x).normalized;
-                    Project(a, ax, out float a0, out float a1);
-                    Project(b, ax, out float b0, out float b1);
-                    float o = Math.Min(a1 - b0, b1 - a0);
-                    if (o <= 0f) return false;
-                    if (o < depth) { depth = o; n = ax; }
-                }
-            }
-            if (Vector2.Dot(a.c - b.c, n) < 0f) n = -n;
-            return true;
+            // a circle and a tile: tiles are the only polygons and never meet each other
+            bool bSwap = b.bCircle;
+            Shape2D circle = bSwap ? b : a, poly = bSwap ? a : b;
+            bool bHit = CirclePoly(circle, poly, out n, out depth);
+            if (bSwap) n = -n;
+            return bHit;
         }
 
         private static bool CirclePoly(Shape2D circle, Shape2D poly, out Vector2 n, out float depth)
@@ -239,13 +220,6 @@ namespace UnityEngine
             n = fBestDist > 1e-6f ? (circle.c - q) / fBestDist : nInside;
             depth = circle.r - fBestDist;
             return depth > 0f;
-        }
-
-        private static void Project(Shape2D s, Vector2 ax, out float mn, out float mx)
-        {
-            mn = float.PositiveInfinity;
-            mx = float.NegativeInfinity;
-            foreach (Vector2 v in s.p) { float f = Vector2.Dot(v, ax); mn = Math.Min(mn, f); mx = Math.Max(mx, f); }
         }
     }
 }

@@ -21,7 +21,6 @@ namespace UnityEngine.Tilemaps
             m_mapTile[pos] = tile;
         }
 
-        public TileBase GetTile(Vector3Int pos) => m_mapTile.TryGetValue(pos, out TileBase t) ? t : null;
         public bool HasTile(Vector3Int pos) => m_mapTile.ContainsKey(pos);
         public void ClearAllTiles() { m_mapTile.Clear(); m_bRangeDirty = false; }
 
