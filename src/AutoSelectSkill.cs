@@ -14,8 +14,8 @@ public class AutoSelectSkill : BTConditionalBase
     public float fSkillIntervalCD = 3;
 
     /// <summary>
-    /// The first pick waits until this 1 drains at PublicConst.fDeltaTime per update; each time the
-    /// task ends, the wait resets to fSkillIntervalCD.
+    /// The first pick waits until this 1 drains at PublicConst.fDeltaTime per update; after each
+    /// pick, the wait resets to fSkillIntervalCD.
     /// </summary>
     float fCD = 1;
     public override TaskStatus OnUpdate()
@@ -37,7 +37,10 @@ public class AutoSelectSkill : BTConditionalBase
     public override void OnEnd()
     {
         base.OnEnd();
-        fCD = fSkillIntervalCD;
+        if (fCD <= 0)
+        {
+            fCD = fSkillIntervalCD;
+        }
     }
     public BaseSkill GetRandomSkill()
     {

@@ -104,6 +104,7 @@ public class BaseBuff
             m_nCurAttackNum++;
             if (m_nCurAttackNum >= m_aBuffData.m_nAttackNum)
             {
+                AttackEffect();
                 SetNeedDel();
                 return;
             }

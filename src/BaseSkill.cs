@@ -114,7 +114,7 @@ public class BaseSkill
     {      
         // Remaining cooldown fraction: 1 when the cooldown has just started and 0 when the skill
         // is ready.
-        return  m_fCurCD / m_aSkillData.m_fCD;
+        return m_aSkillData.m_fCD > 0 ? m_fCurCD / m_aSkillData.m_fCD : 0;
     }
 
     public virtual void PressUp()

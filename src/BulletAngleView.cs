@@ -33,7 +33,7 @@ public class BulletAngleView : BulletBaseView
     {
         base.Init();
 
-        int nOffsetAngle = m_aBulletBaseViewData.nAngle / m_aBulletBaseViewData.nNum;
+        float nOffsetAngle = (float)m_aBulletBaseViewData.nAngle / m_aBulletBaseViewData.nNum;
         nOffsetAngle *= 2;
         for (int i = 0; i < m_aBulletBaseViewData.nNum; i++)
         {

@@ -27,6 +27,9 @@ public class CanAttack : BTConditionalBase
     public override void OnEnd()
     {
         base.OnEnd();
-        fCD = fSkillIntervalCD;
+        if (fCD <= 0f)
+        {
+            fCD = fSkillIntervalCD;
+        }
     }
 }

@@ -107,6 +107,7 @@ public class CommandManager : Singleton<CommandManager>
             if (m_lCommandListeners.TryGetValue(pCommand.VGetCommandType(), out handlerList))
             {
                 m_lQueues[m_nActiveQueue].Add(pCommand);
+                return true;
             }
 
 		}
@@ -124,7 +125,7 @@ public class CommandManager : Singleton<CommandManager>
 		if (m_nActiveQueue >= 0 && m_nActiveQueue < 2)
 		{
 
-			IList<CommandListenerDeleagate> handlers = m_lCommandListeners[type];
+			IList<CommandListenerDeleagate> handlers = m_lCommandListeners.GetValueOrDefault(type);
 
 			if (handlers != null)
 			{

@@ -94,11 +94,11 @@ public class ControlBase : MonoBehaviour {
     protected virtual void SecondTick() {
         if (m_aPlayerData != null) {
             m_aPlayerData.SecondTick();
+            float nValue = m_aPlayerData.CurRevertHPSpeed * m_aPlayerData.CurMaxHP;
+            this.AddHP((int)nValue);
+            float vaule = m_aPlayerData.CurRevertMPSpeed * m_aPlayerData.CurMaxMP;
+            this.AddMP((int)vaule);
         }
-        float nValue = m_aPlayerData.CurRevertHPSpeed * m_aPlayerData.CurMaxHP;
-        this.AddHP((int)nValue);
-        float vaule = m_aPlayerData.CurRevertMPSpeed * m_aPlayerData.CurMaxMP;
-        this.AddMP((int)vaule);
     }
 
     public virtual void Release() {
@@ -221,7 +221,7 @@ public class ControlBase : MonoBehaviour {
                     this.AddHP((int)nTemp);
                 }
                 else if (nTemp < 0) {
-                    this.BuffSubHP((int)nTemp);
+                    this.BuffSubHP(-(int)nTemp);
                 }
             }
             else {
@@ -254,7 +254,7 @@ public class ControlBase : MonoBehaviour {
         float fMV = fTempValue / nBasevalue;
         fMV *= m_aPlayerData.CurHP;
         if (fMV < 0) {
-            this.SubHP((int)fMV);
+            this.SubHP(-(int)fMV);
         }
         else {
             this.AddHP((int)fMV);

@@ -26,8 +26,8 @@ internal class LobbySceneLogic : LogicSceneBase
             var resCopeSceneData = Singleton<ResouceLoadManager>.Instance.LoadAllNoInstance<CopeSceneData>(PublicConst.CopeScenePath);
             Singleton<AllSkillData>.Instance.ltCopeSceneData = new List<CopeSceneData>(resCopeSceneData);
 
-            Singleton<AllSkillData>.Instance.ltCopeSceneData.Sort((a, b) => { return a.nSN <= b.nSN ? -1 : 1; });
-            Singleton<AllSkillData>.Instance.PlayerSkill.Sort((a, b) => { return a.m_eQuality <= b.m_eQuality ? a.m_eQuality == b.m_eQuality ? a.nSN <= b.nSN ? -1 : 1:-1:1; });
+            Singleton<AllSkillData>.Instance.ltCopeSceneData.Sort((a, b) => { return a.nSN.CompareTo(b.nSN); });
+            Singleton<AllSkillData>.Instance.PlayerSkill.Sort((a, b) => { return a.m_eQuality <= b.m_eQuality ? a.m_eQuality == b.m_eQuality ? a.nSN.CompareTo(b.nSN):-1:1; });
 
             Singleton<AllSkillData>.Instance.strTips = Singleton<ResouceLoadManager>.Instance.LoadNoInstance<TextAsset>(PublicConst.TipsPath).text;
             Singleton<AllSkillData>.Instance.arrTips = Singleton<AllSkillData>.Instance.strTips.Split('\n');

@@ -264,12 +264,12 @@ public class LobbyUIDev : UIDevBase
                 {
                     if (a.m_aSkillData.m_eQuality == b.m_aSkillData.m_eQuality)
                     {
-                        if (a.m_aSkillData.nSN <= b.m_aSkillData.nSN)
+                        if (a.m_aSkillData.nSN < b.m_aSkillData.nSN)
                         {
                             return -1;
                         }
 
-                        return 1;
+                        return a.m_aSkillData.nSN == b.m_aSkillData.nSN ? 0 : 1;
                     }
 
                     return -1;

@@ -90,12 +90,12 @@ public class MySceneManager
             foreach (var wd in t.ltEnemy)
             {
                 int nT = UnityEngine.Random.Range(0, nWeight);
-                if(nT <= wd.nWeight)
+                if(nT < wd.nWeight)
                 {
                     ltSpawnEnemy.Add(wd.strEnemyPath);
                     break;
                 }
-                nWeight -= nT;
+                nWeight -= wd.nWeight;
             }
         }
         for (int i = 0;i<ltSpawnEnemy.Count;i++)

@@ -192,6 +192,6 @@ class PlayerManager : Singleton<PlayerManager>
             return Vector2.zero;
         }
         enemy = aControlBase;
-        return aControlBase.GetPos() - m_aPlayerControl.GetPos();
+        return aControlBase.GetPos() - SelfControl.GetPos();
     }
 }

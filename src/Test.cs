@@ -83,7 +83,7 @@ public class Test : MonoBehaviour
 
         Vector2 d =new Vector2(Mathf.Abs(dd1.x), Mathf.Abs(dd1.y)) ;
 
-        Vector2 s = new Vector2(Mathf.Sign(d.x), Mathf.Sign(d.y));
+        Vector2 s = new Vector2(Mathf.Sign(dd1.x), Mathf.Sign(dd1.y));
 
         if (d.x>0&& d.y>0)
         {
@@ -110,11 +110,10 @@ public class Test : MonoBehaviour
             return (d * s).normalized;
         }
 
-        d = new Vector2(Mathf.Abs(d.x), Mathf.Abs(d.y));
-
-        // Picks the axis with the smallest gap. For example, with p=(0.9,0.2) and size (1,1), the
-        // gaps are (0.1,0.8), so the result is (1,0). A tie gives the normalized diagonal.
-        float r=Mathf.Min(d.x, d.y);
+        // Picks the axis with the largest signed gap: the face the point is beyond, or inside the
+        // box the nearest face. For example, with p=(0.9,0.2) and size (1,1), d is (-0.1,-0.8),
+        // and with p=(1.5,0.9) it is (0.5,-0.1): both give (1,0). A tie gives the normalized diagonal.
+        float r=Mathf.Max(d.x, d.y);
 
         return (new Vector2(r == d.x?1:0, r == d.y ? 1 : 0) * s).normalized;
     }

@@ -153,8 +153,12 @@ public class RuleTests
         c.SkillEnd();
         Assert.Equal(16, d.CurAttack);
         c.SkillEnd();
+        Assert.Equal(19, d.CurAttack);
         d.TickBuff(0);
         Assert.Equal(10, d.CurAttack);
+        Add(c, Buff(A.E_HP, 0, b => { b.m_fStepValue = -5; b.m_eBuffActiveType = T_BuffActiveType.E_Second; }));
+        d.SecondTick();
+        Assert.Equal(95, d.CurHP);
 
         EnemyControl e = Goblin();
         Add(e, "Prefer/Buff/Random3/Berserk");

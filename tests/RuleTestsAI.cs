@@ -98,6 +98,16 @@ public class RuleTestsAI
         }
         Assert.Equal(new[] { 0, 1, 1, 2, 2 }, new[] { 2, 2.5f, 4.9f, 5, 7 }.Select(d => Pick(d, 7.5f)));
         Assert.Equal(2, Pick(2, 3.5f));
+        EnemyControl ally = Goblin(4.5f, 3.5f, T_Camp.Player);
+        Assert.Equal(ally.GetPos() - gob.GetPos(), Pm.GetAngleByNearEnemyControlBase(gob, float.MaxValue, out ControlBase near));
+        GetTargetByDis search = Task<GetTargetByDis>(gob);
+        search.bSelectPlayer = false;
+        ((SharedFloat)Var(gob, "fDis")).Value = 10;
+        Assert.Equal(new[] { TaskStatus.Success, TaskStatus.Failure, TaskStatus.Success }, new[] { 4, 12, 7f }.Select(d =>
+        {
+            ally.SetPos(gob.GetPos() + new Vector2(d, 0));
+            return search.OnUpdate();
+        }));
 
         EnemyControl sham = Spawn<EnemyControl>("EnemyShaman", 16.5f, 7.5f);
         GetQuenSkill quen = Task<GetQuenSkill>(sham);
@@ -107,26 +117,31 @@ public class RuleTestsAI
         Assert.Equal(new[] { 0, 1, 2 }, Enumerable.Range(0, 30).Select(i => rnd.OnUpdate() == TaskStatus.Success ? Picked(sham) : -1).Distinct().OrderBy(i => i));
 
         AutoSelectSkill auto = Task<AutoSelectSkill>(sham);
-        int Ticks()
+        // As in the tree, each failed tick ends the task.
+        int Ticks(BTConditionalBase t)
         {
             int n = 1;
-            for (; n < 200 && auto.OnUpdate() == TaskStatus.Failure; n++)
+            for (; n < 200 && t.OnUpdate() == TaskStatus.Failure; n++)
             {
+                t.OnEnd();
             }
             return n;
         }
-        Assert.InRange(Ticks(), 50, 51);
+        Assert.InRange(Ticks(auto), 50, 51);
         Assert.InRange(Picked(sham), 0, 2);
         auto.fSkillIntervalCD = 0.5f;
         auto.OnEnd();
         BaseBuff stun = Stun(sham);
-        Assert.Equal(200, Ticks());
+        Assert.Equal(200, Ticks(auto));
         sham.DelBuff(stun);
-        Assert.InRange(Ticks(), 25, 26);
+        Assert.InRange(Ticks(auto), 25, 26);
 
         CanAttack can = Task<CanAttack>(gob);
         IsDie die = Task<IsDie>(gob);
         Assert.Equal((TaskStatus.Success, TaskStatus.Failure), (can.OnUpdate(), die.OnUpdate()));
+        can.fSkillIntervalCD = 0.5f;
+        can.OnEnd();
+        Assert.InRange(Ticks(can), 25, 26);
         Stun(gob);
         Assert.Equal(TaskStatus.Failure, can.OnUpdate());
         gob.Die();

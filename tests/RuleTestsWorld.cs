@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -37,6 +38,7 @@ public class RuleTestsWorld
         m.VQueueCommand(Cd(6));
         Assert.True(m.VAbortCommand(t, true));
         Assert.False(m.VAbortCommand(t, true));
+        Assert.False(m.VAbortCommand(CommandType.CmdType_PlayerDie, true));
         m.VTick(int.MaxValue);
         Assert.Equal(3, got.Count);
 
@@ -116,6 +118,10 @@ public class RuleTestsWorld
         Vector2 g = m.GetBoxGradient(new Vector2(3.8f, 5.2f), n);
         Assert.Equal(-0.7071f, g.x, 3);
         Assert.Equal(0.7071f, g.y, 3);
+
+        Test t = new GameObject("Test").AddComponent<Test>();
+        Assert.Equal(new Vector2(1, 0), t.GetBoxGradient(new Vector2(1.5f, 0.9f), Vector2.one));
+        Assert.Equal(new Vector2(-2, -1).normalized, t.GetInclineBoxGradient(new Vector2(-2, -1), Vector2.zero, 0));
     }
 
     static void Kill(PlayerManager pm)
@@ -163,6 +169,16 @@ public class RuleTestsWorld
         Kill(pm);
         g.Host.Wait(1.2f);
         Assert.Equal(new[] { false, true }, pm.m_ltControlBase.Select(c => c.bIsBoss));
+
+        // Each group draws one enemy by the weights: at 1/1/1 all three come up.
+        WeightData W(string s) => new WeightData { nWeight = 1, strEnemyPath = "Prefer/Character/" + s };
+        RandomEnemySpwan group = new RandomEnemySpwan { ltEnemy = new List<WeightData> { W("EnemyGoblin"), W("EnemyShaman"), W("EnemyOgre") } };
+        MySceneManager scene = new MySceneManager(null);
+        scene.Init();
+        typeof(MySceneManager).GetField("m_aCurEnemyWave", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(scene, new EnemyWave { ltRandomEnemySpwan = Enumerable.Repeat(group, 30).ToList() });
+        List<ControlBase> before = pm.m_ltControlBase.ToList();
+        scene.Tick(0);
+        Assert.Equal(new[] { 100, 200, 1500 }, pm.m_ltControlBase.Except(before).Select(c => c.MaxHP).Distinct().OrderBy(h => h));
     }
 
     [Fact]
