@@ -61,8 +61,8 @@ public class AIComBase : MonoBehaviour
     {
         if (!string.IsNullOrEmpty(strDestroyEffectPath))
         {
-            GameObject objCharacter = Singleton<ResouceLoadManager>.Instance.LoadObj(strDestroyEffectPath);
-            objCharacter.transform.position = transform.position;
+            GameObject aEffect = Singleton<ResouceLoadManager>.Instance.LoadObj(strDestroyEffectPath);
+            aEffect.transform.position = transform.position;
         }
     }
 

@@ -85,9 +85,9 @@ public class AIControl : ControlBase
     /// The normalised offset makes speed independent of distance: a node 3 units to the right with
     /// speed 2 gives a MoveVector of (2,0).
     /// </summary>
-    public Vector2 GetCurMoveSpeedByNode(NodeItem a)
+    public Vector2 GetCurMoveSpeedByNode(NodeItem aNode)
     {
-        inputVector = a.GetPos() - GetPos();
+        inputVector = aNode.GetPos() - GetPos();
         inputVector.Normalize();
         MoveVector = m_aPlayerData.CurMoveSpeed * inputVector;
         return MoveVector;

@@ -53,11 +53,10 @@ public class AllSkillData : Singleton<AllSkillData>
     {
         if (arrTips != null && arrTips.Length > 0)
         {
-            int numtips = arrTips.Length;
             // The int overload of Random.Range excludes the max, so with three tips the index is
             // 0, 1 or 2.
-            int TipsIndex = Random.Range(0, numtips);
-            return arrTips[TipsIndex];
+            int nTipsIndex = Random.Range(0, arrTips.Length);
+            return arrTips[nTipsIndex];
         }
         return "";
     }

@@ -50,7 +50,7 @@ public class BaseData
         m_mapTempAttribute.Clear();
 		m_mapActiveTypeBuff.Clear();
 
-        for (int i = 1; i < 27; ++i)
+        for (int i = 1; i < (int)T_BaseCharacterAttribute.E_Max; ++i)
         {
             m_mapBaseAttribute.Add((T_BaseCharacterAttribute)i, 0);
             m_mapTempAttribute.Add((T_BaseCharacterAttribute)i, 0);
@@ -189,22 +189,22 @@ public class BaseData
 
     public void BuffAttackTick()
     {
-        List<BaseBuff> lty = GetBuffByBuffActiveType(T_BuffActiveType.E_Attack);
-        foreach (BaseBuff aBuff in lty)
+        List<BaseBuff> ltBuff = GetBuffByBuffActiveType(T_BuffActiveType.E_Attack);
+        foreach (BaseBuff aBuff in ltBuff)
         {
             aBuff.AttackTick();
         }
     }
     public void BuffBeHurTick()
     {
-        List<BaseBuff> lty = GetBuffByBuffActiveType(T_BuffActiveType.E_BeHurt);
-        foreach (BaseBuff aBuff in lty)
+        List<BaseBuff> ltBuff = GetBuffByBuffActiveType(T_BuffActiveType.E_BeHurt);
+        foreach (BaseBuff aBuff in ltBuff)
         {
             aBuff.BeHurTick();
         }
         float fSourceValue = GetBaseOrCurAttributeByType(T_BaseCharacterAttribute.E_AllHurtPercentValue);
-        lty = GetBuffByBuffActiveType(T_BuffActiveType.E_BeHurtPercent);
-        foreach (BaseBuff aBuff in lty)
+        ltBuff = GetBuffByBuffActiveType(T_BuffActiveType.E_BeHurtPercent);
+        foreach (BaseBuff aBuff in ltBuff)
         {
             int nCur = (int)(fSourceValue / aBuff.m_aBuffData.fPercentValue);//计算当前位于哪一阶段，初始为0；
             if (nCur > aBuff.nCurPercent)
@@ -217,8 +217,8 @@ public class BaseData
 
     public void BuffActiveHurTick()
     {
-        List<BaseBuff> lty = GetBuffByBuffActiveType(T_BuffActiveType.E_ActiveHurt);
-        foreach (BaseBuff aBuff in lty)
+        List<BaseBuff> ltBuff = GetBuffByBuffActiveType(T_BuffActiveType.E_ActiveHurt);
+        foreach (BaseBuff aBuff in ltBuff)
         {
             aBuff.ActiveHurTick();
         }
@@ -318,24 +318,24 @@ public class BaseData
             return 0f;
         }
     }
-    public void SetTempAttributeByType(T_BaseCharacterAttribute eType, float nValue)
+    public void SetTempAttributeByType(T_BaseCharacterAttribute eType, float fValue)
     {
         if (!m_mapTempAttribute.ContainsKey(eType))
             m_mapTempAttribute.Add(eType, 0);
-        m_mapTempAttribute[eType] = nValue;
+        m_mapTempAttribute[eType] = fValue;
     }
 
-    public void AddAttributeByType(T_BaseCharacterAttribute eType, float nValue, bool bBase)
+    public void AddAttributeByType(T_BaseCharacterAttribute eType, float fValue, bool bBase)
     {
         Dictionary<T_BaseCharacterAttribute, float> AttributeDic = bBase ? m_mapBaseAttribute : m_mapTempAttribute;
         if (!AttributeDic.ContainsKey(eType))
             AttributeDic.Add(eType, 0);
         if (eType == T_BaseCharacterAttribute.E_HP)
         {
-            CurHP += nValue;//通过计算属性加减血量时要调用加血和减血的方法
+            CurHP += fValue;//通过计算属性加减血量时要调用加血和减血的方法
         }
         else
-            AttributeDic[eType] += nValue;
+            AttributeDic[eType] += fValue;
     }
     public float CalculateTempAttributeByType(T_BaseCharacterAttribute eType)
     {

@@ -76,7 +76,7 @@ public class BaseSkill
 
     public virtual void Start(ControlBase enemy, Vector2 _vAngle, Vector3 vSkillPos)
     {
-        m_aSkillPos = (vSkillPos);
+        m_aSkillPos = vSkillPos;
         m_aEnemy = enemy;
         m_fContinueTime = m_aSkillData.m_fContinueTime;
         vAngle = _vAngle;
@@ -228,23 +228,21 @@ public class BaseSkill
           fScaleDamage= m_aControlBase.m_aPlayerData.GetBaseOrCurAttributeByType(m_aSkillData.m_eDependCharacterAttribute,bChangeBaseAttribute());
         }
 
-        int nDamage = (int)(fScaleDamage * fscale);
-
-        return nDamage;
+        return (int)(fScaleDamage * fscale);
     }
 
     protected virtual void FreeBullet()
     {
         for (int i =0;i< m_aSkillData.nBulletNum;i++)
         {
-            GameObject temp = Singleton<ResouceLoadManager>.Instance.LoadObj(m_aSkillData.ObjPath);
+            GameObject aBullet = Singleton<ResouceLoadManager>.Instance.LoadObj(m_aSkillData.ObjPath);
             // Each bullet adds the owner's E_ExterDamage to the skill damage, truncated to int;
             // all bullets share the spawn point and fStartAngle, and nBulletNum 0 spawns none.
-            float nDamage = GetDamage() +  m_aControlBase.m_aPlayerData.GetBaseOrCurAttributeByType(T_BaseCharacterAttribute.E_ExterDamage);
+            float fDamage = GetDamage() +  m_aControlBase.m_aPlayerData.GetBaseOrCurAttributeByType(T_BaseCharacterAttribute.E_ExterDamage);
 
-            temp.transform.position = m_aSkillPos;
+            aBullet.transform.position = m_aSkillPos;
 
-            m_aControlBase.FreeBullet(m_aEnemy, m_nSkillId, temp,(int)nDamage, fStartAngle);
+            m_aControlBase.FreeBullet(m_aEnemy, m_nSkillId, aBullet,(int)fDamage, fStartAngle);
         }
     }
 

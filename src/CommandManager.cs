@@ -95,7 +95,7 @@ public class CommandManager : Singleton<CommandManager>
 	public bool VQueueCommand( BaseCommandData pCommand)
 	{
 
-		if (m_nActiveQueue >= 0 && m_nActiveQueue < 2)
+		if (m_nActiveQueue >= 0 && m_nActiveQueue < COMMANDMANAGER_NUM_QUEUES)
 		{
 			if (pCommand == null)
 			{
@@ -122,7 +122,7 @@ public class CommandManager : Singleton<CommandManager>
 	{
 		bool result = false;
 
-		if (m_nActiveQueue >= 0 && m_nActiveQueue < 2)
+		if (m_nActiveQueue >= 0 && m_nActiveQueue < COMMANDMANAGER_NUM_QUEUES)
 		{
 
 			IList<CommandListenerDeleagate> handlers = m_lCommandListeners.GetValueOrDefault(type);
@@ -177,12 +177,12 @@ public class CommandManager : Singleton<CommandManager>
 
 				CommandType eventType = pCommand.VGetCommandType();
 
-				IList<CommandListenerDeleagate> bLis = m_lCommandListeners[eventType];
-				if (bLis != null)
+				IList<CommandListenerDeleagate> handlers = m_lCommandListeners[eventType];
+				if (handlers != null)
 				{
-					for (int i = 0; i < bLis.Count; i++)
+					for (int i = 0; i < handlers.Count; i++)
 					{
-						bLis[i](pCommand);
+						handlers[i](pCommand);
 					}
 				}
 				nCurMillis = MyTools.TickCount();

@@ -73,8 +73,7 @@ public class ControlBase : MonoBehaviour {
     }
 
     public void Update() {
-        float deltaTime = PublicConst.fDeltaTime;
-        Tick(deltaTime);
+        Tick(PublicConst.fDeltaTime);
     }
 
     protected virtual void Tick(float fdeltaTime) {
@@ -94,10 +93,10 @@ public class ControlBase : MonoBehaviour {
     protected virtual void SecondTick() {
         if (m_aPlayerData != null) {
             m_aPlayerData.SecondTick();
-            float nValue = m_aPlayerData.CurRevertHPSpeed * m_aPlayerData.CurMaxHP;
-            this.AddHP((int)nValue);
-            float vaule = m_aPlayerData.CurRevertMPSpeed * m_aPlayerData.CurMaxMP;
-            this.AddMP((int)vaule);
+            float fHPValue = m_aPlayerData.CurRevertHPSpeed * m_aPlayerData.CurMaxHP;
+            this.AddHP((int)fHPValue);
+            float fMPValue = m_aPlayerData.CurRevertMPSpeed * m_aPlayerData.CurMaxMP;
+            this.AddMP((int)fMPValue);
         }
     }
 
@@ -201,43 +200,40 @@ public class ControlBase : MonoBehaviour {
     }
 
     private void CalculateBuffAttribute(BaseBuff aBaseBuff, bool bStart) {
-        float nValue = aBaseBuff.m_aBuffData.m_fValue;
-        if (bStart == false) {
-            nValue = aBaseBuff.m_aBuffData.m_fStepValue;
+        float fValue = aBaseBuff.m_aBuffData.m_fValue;
+        if (!bStart) {
+            fValue = aBaseBuff.m_aBuffData.m_fStepValue;
         }
-        float nStatic = 0;
-        nStatic = nValue;
-        float nTemp = 0;
 
-        float nDependAttribute = 1f;
-        if (aBaseBuff.m_aBuffData.m_eDependCharacterAttribute != 0) {
-            nDependAttribute = m_aPlayerData.GetBaseOrCurAttributeByType(aBaseBuff.m_aBuffData.m_eDependCharacterAttribute, aBaseBuff.bDependBaseAttribute());
+        float fDependAttribute = 1f;
+        if (aBaseBuff.m_aBuffData.m_eDependCharacterAttribute != T_BaseCharacterAttribute.E_None) {
+            fDependAttribute = m_aPlayerData.GetBaseOrCurAttributeByType(aBaseBuff.m_aBuffData.m_eDependCharacterAttribute, aBaseBuff.bDependBaseAttribute());
         }
-        nTemp = nDependAttribute * nValue;
+        float fTempValue = fDependAttribute * fValue;
         if (aBaseBuff.bChangeBaseAttribute()) {
             float fOldValue = m_aPlayerData.GetBaseOrCurAttributeByType(aBaseBuff.m_aBuffData.m_eBaseCharacterAttribute, false);
             if (aBaseBuff.m_aBuffData.m_eBaseCharacterAttribute == T_BaseCharacterAttribute.E_HP) {
-                if (nTemp > 0) {
-                    this.AddHP((int)nTemp);
+                if (fTempValue > 0) {
+                    this.AddHP((int)fTempValue);
                 }
-                else if (nTemp < 0) {
-                    this.BuffSubHP(-(int)nTemp);
+                else if (fTempValue < 0) {
+                    this.BuffSubHP(-(int)fTempValue);
                 }
             }
             else {
-                m_aPlayerData.AddAttributeByType(aBaseBuff.m_aBuffData.m_eBaseCharacterAttribute, nTemp, true);
+                m_aPlayerData.AddAttributeByType(aBaseBuff.m_aBuffData.m_eBaseCharacterAttribute, fTempValue, true);
             }
             if (aBaseBuff.m_aBuffData.m_eBaseCharacterAttribute == T_BaseCharacterAttribute.E_MaxHP) {
-                MaxHpChange(nTemp, fOldValue);
+                MaxHpChange(fTempValue, fOldValue);
             }
         }
         else {
             //临时属性改变
             if (aBaseBuff.m_aBuffData.m_bImmediately) {
-                aBaseBuff.m_fCurValue += nTemp;
+                aBaseBuff.m_fCurValue += fTempValue;
             }
             else {
-                aBaseBuff.m_fCurValue += nStatic;
+                aBaseBuff.m_fCurValue += fValue;
             }
 
         }
@@ -250,8 +246,8 @@ public class ControlBase : MonoBehaviour {
         this.SubHP(nSubValue);
     }
 
-    public void MaxHpChange(float fTempValue, float nBasevalue) {
-        float fMV = fTempValue / nBasevalue;
+    public void MaxHpChange(float fTempValue, float fBaseValue) {
+        float fMV = fTempValue / fBaseValue;
         fMV *= m_aPlayerData.CurHP;
         if (fMV < 0) {
             this.SubHP(-(int)fMV);
@@ -323,7 +319,7 @@ public class ControlBase : MonoBehaviour {
     }
 
     public BaseSkill GetSkillByIndex(int nIndex) {
-        if ((m_ltSkill.Count > nIndex)) {
+        if (m_ltSkill.Count > nIndex) {
             return m_ltSkill[nIndex];
         }
         return null;
@@ -344,8 +340,8 @@ public class ControlBase : MonoBehaviour {
             return aHurtAgs;
         }
         float fdodge = aControlBase.m_aPlayerData.CurDodge;
-        float rad = UnityEngine.Random.Range(0f, 1f);
-        if (fdodge > rad) {
+        float fRandom = UnityEngine.Random.Range(0f, 1f);
+        if (fdodge > fRandom) {
             aHurtAgs.bMiss = true;
             aControlBase.BeHurt(0, aHurtAgs, null);
             return aHurtAgs;
@@ -368,8 +364,8 @@ public class ControlBase : MonoBehaviour {
             arrOtherBaseBuff = aBaseSkill.m_aSkillData.arrOtherBaseBuff;
         }
         float fTouNao = m_aPlayerData.GetBaseOrCurAttributeByType(T_BaseCharacterAttribute.E_Baotou, false);
-        rad = UnityEngine.Random.Range(0f, 1f);
-        if (fTouNao > rad) {
+        fRandom = UnityEngine.Random.Range(0f, 1f);
+        if (fTouNao > fRandom) {
             var aBaotouBuffDataBase = Singleton<ResouceLoadManager>.Instance.LoadNoInstance<BuffDataBase>(PublicConst.BaotouBuffPath);
             if (arrOtherBaseBuff == null) {
                 arrOtherBaseBuff = new BuffDataBase[1];
@@ -382,13 +378,13 @@ public class ControlBase : MonoBehaviour {
         }
 
         nTempValue = nTempValue - (int)aControlBase.m_aPlayerData.CurDefense;
-        float nCrit = m_aPlayerData.GetBaseOrCurAttributeByType(T_BaseCharacterAttribute.E_Crit, false);
+        float fCrit = m_aPlayerData.GetBaseOrCurAttributeByType(T_BaseCharacterAttribute.E_Crit, false);
 
-        rad = UnityEngine.Random.Range(0f, 1f);
-        bool bCrit = rad <= nCrit;
+        fRandom = UnityEngine.Random.Range(0f, 1f);
+        bool bCrit = fRandom <= fCrit;
         if (bCrit) {
-            float nValue = m_aPlayerData.GetBaseOrCurAttributeByType(T_BaseCharacterAttribute.E_CritValue, false);
-            nTempValue = (int)(nTempValue * 2 * nValue);
+            float fCritValue = m_aPlayerData.GetBaseOrCurAttributeByType(T_BaseCharacterAttribute.E_CritValue, false);
+            nTempValue = (int)(nTempValue * 2 * fCritValue);
             aHurtAgs.bCrit = bCrit;
         }
 
@@ -396,18 +392,17 @@ public class ControlBase : MonoBehaviour {
             nTempValue = 1;
         }
 
-        float nfMiaosha = m_aPlayerData.CurMiaosha;
-        rad = UnityEngine.Random.Range(0f, 1f);
-        if (nfMiaosha > rad) {
+        float fMiaosha = m_aPlayerData.CurMiaosha;
+        fRandom = UnityEngine.Random.Range(0f, 1f);
+        if (fMiaosha > fRandom) {
             nTempValue = (int)aControlBase.m_aPlayerData.CurHP;
             aHurtAgs.bMiaoSha = true;
         }
         aControlBase.BeHurt(nTempValue, aHurtAgs, arrOtherBaseBuff);
 
-        float nSuckBloodValue = m_aPlayerData.GetBaseOrCurAttributeByType(T_BaseCharacterAttribute.E_SuckBlood, false);
-        if (nSuckBloodValue > 0) {
-            float nTempValue2 = nSuckBloodValue * nTempValue;
-            this.AddHP((int)nTempValue2);
+        float fSuckBlood = m_aPlayerData.GetBaseOrCurAttributeByType(T_BaseCharacterAttribute.E_SuckBlood, false);
+        if (fSuckBlood > 0) {
+            this.AddHP((int)(fSuckBlood * nTempValue));
         }
         m_aPlayerData.BuffActiveHurTick();
         return aHurtAgs;
@@ -463,12 +458,11 @@ public class ControlBase : MonoBehaviour {
             return;
         }
         if (nValue < 0) {
-            nValue = 0;
             m_aPlayerData.BuffBeHurTick();
             return;
         }
         Cmd_ShowHurtValue aCmd = new Cmd_ShowHurtValue();
-        aCmd.nType = bCrit == true ? Cmd_ShowHurtValue.HurtType.E_Crit : Cmd_ShowHurtValue.HurtType.E_Normal;
+        aCmd.nType = bCrit ? Cmd_ShowHurtValue.HurtType.E_Crit : Cmd_ShowHurtValue.HurtType.E_Normal;
         aCmd.fValue = nValue;
         aCmd.vPos = this.transform.position;
         Singleton<CommandManager>.Instance.VQueueCommand(aCmd);
@@ -476,35 +470,33 @@ public class ControlBase : MonoBehaviour {
         float fOldValue = m_aPlayerData.CurHP;
         m_aPlayerData.CurHP -= nValue;
         if (m_aPlayerData.CurHP <= 0) {
-            float nMianBeiSiValue = m_aPlayerData.GetBaseOrCurAttributeByType(T_BaseCharacterAttribute.E_Miansijingpai, false);
-            float nFuhuoValue = m_aPlayerData.GetBaseOrCurAttributeByType(T_BaseCharacterAttribute.E_Fuhuo, false);
-            if (nMianBeiSiValue > 0) {
+            float fMiansiValue = m_aPlayerData.GetBaseOrCurAttributeByType(T_BaseCharacterAttribute.E_Miansijingpai, false);
+            float fFuhuoValue = m_aPlayerData.GetBaseOrCurAttributeByType(T_BaseCharacterAttribute.E_Fuhuo, false);
+            if (fMiansiValue > 0) {
                 m_aPlayerData.CurHP = fOldValue;
                 BaseBuff aBaseBuff = new BaseBuff(Singleton<ResouceLoadManager>.Instance.LoadNoInstance<BuffDataBase>(PublicConst.WudiBuffPath));
                 this.AddBuff(aBaseBuff);
 
-                BaseBuff aBaseBuff2 = m_aPlayerData.GetBuffByBuffAttribute(T_BaseCharacterAttribute.E_Miansijingpai);
-                this.DelBuff(aBaseBuff2);
+                this.DelBuff(m_aPlayerData.GetBuffByBuffAttribute(T_BaseCharacterAttribute.E_Miansijingpai));
 
-                Cmd_ShowHurtValue aCmd1 = new Cmd_ShowHurtValue();
-                aCmd1.nType = Cmd_ShowHurtValue.HurtType.E_Spe;
-                aCmd1.fValue = nValue;
-                aCmd1.vPos = this.transform.position;
-                aCmd1.strDes = "免死金牌";
-                Singleton<CommandManager>.Instance.VQueueCommand(aCmd1);
+                Cmd_ShowHurtValue aSpeCmd = new Cmd_ShowHurtValue();
+                aSpeCmd.nType = Cmd_ShowHurtValue.HurtType.E_Spe;
+                aSpeCmd.fValue = nValue;
+                aSpeCmd.vPos = this.transform.position;
+                aSpeCmd.strDes = "免死金牌";
+                Singleton<CommandManager>.Instance.VQueueCommand(aSpeCmd);
             }
-            else if (nFuhuoValue > 0) {
+            else if (fFuhuoValue > 0) {
                 BaseBuff aBaseBuff = new BaseBuff(Singleton<ResouceLoadManager>.Instance.LoadNoInstance<BuffDataBase>(PublicConst.FuhuoBuffPath));
                 this.AddBuff(aBaseBuff);
-                BaseBuff aBaseBuff2 = m_aPlayerData.GetBuffByBuffAttribute(T_BaseCharacterAttribute.E_Fuhuo);
-                this.DelBuff(aBaseBuff2);
+                this.DelBuff(m_aPlayerData.GetBuffByBuffAttribute(T_BaseCharacterAttribute.E_Fuhuo));
 
-                Cmd_ShowHurtValue aCmd1 = new Cmd_ShowHurtValue();
-                aCmd1.nType = Cmd_ShowHurtValue.HurtType.E_Spe;
-                aCmd1.fValue = nValue;
-                aCmd1.vPos = this.transform.position;
-                aCmd1.strDes = "复活甲";
-                Singleton<CommandManager>.Instance.VQueueCommand(aCmd1);
+                Cmd_ShowHurtValue aSpeCmd = new Cmd_ShowHurtValue();
+                aSpeCmd.nType = Cmd_ShowHurtValue.HurtType.E_Spe;
+                aSpeCmd.fValue = nValue;
+                aSpeCmd.vPos = this.transform.position;
+                aSpeCmd.strDes = "复活甲";
+                Singleton<CommandManager>.Instance.VQueueCommand(aSpeCmd);
             }
             else {
                 m_aPlayerData.CurHP = 0;
@@ -515,8 +507,8 @@ public class ControlBase : MonoBehaviour {
         if (m_aPlayerData.CurHP > m_aPlayerData.CurMaxHP) {
             m_aPlayerData.CurHP = m_aPlayerData.CurMaxHP;
         }
-        float nPercent = nValue / m_aPlayerData.CurMaxHP;
-        m_aPlayerData.AddAttributeByType(T_BaseCharacterAttribute.E_AllHurtPercentValue, nPercent, false);
+        float fPercent = nValue / m_aPlayerData.CurMaxHP;
+        m_aPlayerData.AddAttributeByType(T_BaseCharacterAttribute.E_AllHurtPercentValue, fPercent, false);
         m_aPlayerData.SetTempAttributeByType(T_BaseCharacterAttribute.E_HurtValue, nValue);
         m_aPlayerData.AddAttributeByType(T_BaseCharacterAttribute.E_AllHurtValue, nValue, false);
         m_aPlayerData.BuffBeHurTick();
@@ -567,19 +559,19 @@ public class ControlBase : MonoBehaviour {
         if (sdfDist < fPlayerR) {
             if (bGlissade) {
                 // 刮墙滑动：计算法向并投影速度消分量
-                Vector2 nActual = Singleton<MapManager>.Instance.GetBoxGradient(targetPos, nearestNode);
+                Vector2 vNormal = Singleton<MapManager>.Instance.GetBoxGradient(targetPos, nearestNode);
 
                 Vector2 dirNorm = movement.normalized;
-                float dotAlongNormal = Vector2.Dot(nActual, dirNorm);
-                Vector2 slideDir    = MoveVector.normalized - nActual * dotAlongNormal;
+                float dotAlongNormal = Vector2.Dot(vNormal, dirNorm);
+                Vector2 slideDir    = MoveVector.normalized - vNormal * dotAlongNormal;
                 targetPos = GetPos() + slideDir.normalized * fTime * m_aPlayerData.CurMoveSpeed;
 
                 // 兜底：最多再沿法向推出 3 次
                 for (int k = 0; k < 3; k++) {
                     sdfDist = Singleton<MapManager>.Instance.SDFStatic(targetPos, out nearestNode);
                     if (sdfDist >= fPlayerR) break;
-                    nActual = Singleton<MapManager>.Instance.GetBoxGradient(targetPos, nearestNode);
-                    targetPos += nActual * (fPlayerR - sdfDist);
+                    vNormal = Singleton<MapManager>.Instance.GetBoxGradient(targetPos, nearestNode);
+                    targetPos += vNormal * (fPlayerR - sdfDist);
                 }
             } else {
                 // 禁用滑动：停在原位，不位移

@@ -80,22 +80,22 @@ public class MySceneManager
     private void SpawnEnemy()
     {
         List<string> ltSpawnEnemy = new List<string>();
-        foreach(var t in m_aCurEnemyWave.ltRandomEnemySpwan)
+        foreach(var aRandomEnemySpwan in m_aCurEnemyWave.ltRandomEnemySpwan)
         {
             int nWeight = 0;
-            foreach(var wd in t.ltEnemy)
+            foreach(var aWeightData in aRandomEnemySpwan.ltEnemy)
             {
-                nWeight += wd.nWeight;
+                nWeight += aWeightData.nWeight;
             }
-            foreach (var wd in t.ltEnemy)
+            foreach (var aWeightData in aRandomEnemySpwan.ltEnemy)
             {
-                int nT = UnityEngine.Random.Range(0, nWeight);
-                if(nT < wd.nWeight)
+                int nRandom = UnityEngine.Random.Range(0, nWeight);
+                if(nRandom < aWeightData.nWeight)
                 {
-                    ltSpawnEnemy.Add(wd.strEnemyPath);
+                    ltSpawnEnemy.Add(aWeightData.strEnemyPath);
                     break;
                 }
-                nWeight -= wd.nWeight;
+                nWeight -= aWeightData.nWeight;
             }
         }
         for (int i = 0;i<ltSpawnEnemy.Count;i++)
@@ -212,15 +212,15 @@ public class MySceneManager
             int nWeight = nAllWeight;
             for (int i = 0; i < ltWeight.Count; i++)
             {
-                int nIndexReault = UnityEngine.Random.Range(0, nWeight);
-                if (nIndexReault < ltWeight[i])
+                int nRandom = UnityEngine.Random.Range(0, nWeight);
+                if (nRandom < ltWeight[i])
                 {
                     string strPath = PublicConst.RandomBuffPath + (i + 1).ToString();
                     BuffDataBase[] arrBuff = Singleton<ResouceLoadManager>.Instance.LoadAllNoInstance<BuffDataBase>(strPath);
                     for(int j =0;j<3;j++)
                     {
-                        int nIndex2 = UnityEngine.Random.Range(0, arrBuff.Length);
-                        BuffDataBase aData = arrBuff[nIndex2];
+                        int nBuffIndex = UnityEngine.Random.Range(0, arrBuff.Length);
+                        BuffDataBase aData = arrBuff[nBuffIndex];
                         if (!ltBuffDataBase.Contains(aData))
                         {
                             ltBuffDataBase.Add(aData);

@@ -80,7 +80,7 @@ public class PlayerControl :ControlBase
                 ControlBase enemy;
                 // Offset to the nearest living enemy of another camp with no range limit, or
                 // Vector2.zero with a null enemy when none exists.
-                Vector2 anlge = Singleton<PlayerManager>.Instance.GetAngleByNearEnemyControlBase(this, float.MaxValue, out enemy);
+                Vector2 vAngle = Singleton<PlayerManager>.Instance.GetAngleByNearEnemyControlBase(this, float.MaxValue, out enemy);
                 BaseSkill aSkill = GetSkillById(attack.nAttackIndex);
 
                 // Move-direction skills ignore the enemy for aiming: Vector2.one is the fallback,
@@ -88,14 +88,14 @@ public class PlayerControl :ControlBase
                 // both; e.g. a stick released after pointing left gives (-1,0).
                 if (aSkill.m_aSkillData.UseMoveDir)
                 {
-                anlge = Vector2.one;
+                vAngle = Vector2.one;
                 if (LastInputVector != Vector2.zero)
                 {
-                    anlge = LastInputVector;
+                    vAngle = LastInputVector;
                 }
                 if (inputVector != Vector2.zero)
                 {
-                    anlge = inputVector;
+                    vAngle = inputVector;
                 }
             }
                 else
@@ -104,10 +104,10 @@ public class PlayerControl :ControlBase
                     // when the stick is idle.
                     if (null == enemy)
                     {
-                        anlge = inputVector;
+                        vAngle = inputVector;
                     }
                 }
-                UseSkill(aSkill, anlge, enemy, GetPos());
+                UseSkill(aSkill, vAngle, enemy, GetPos());
         }
     }
 
@@ -213,11 +213,11 @@ public class PlayerControl :ControlBase
         // nothing is cast.
         if (!m_ltSkill[0].InCD())
         {
-            ControlBase t;
-            Vector2 anlge = Singleton<PlayerManager>.Instance.GetAngleByNearEnemyControlBase(this, float.MaxValue, out t);
-            if (t != null)
+            ControlBase aEnemy;
+            Vector2 vAngle = Singleton<PlayerManager>.Instance.GetAngleByNearEnemyControlBase(this, float.MaxValue, out aEnemy);
+            if (aEnemy != null)
             {
-                UseSkill(m_ltSkill[0], anlge, t, GetPos());
+                UseSkill(m_ltSkill[0], vAngle, aEnemy, GetPos());
             }
         }
     }

@@ -22,14 +22,14 @@ public class PlayerData : BaseData
     {
         m_ltSkillData = Singleton<AllSkillData>.Instance.SelectPlayerSkill;
 
-        foreach (SkillData a in m_ltSkillData)
+        foreach (SkillData aSkillData in m_ltSkillData)
         {
             // Null entries are skipped; only skills with m_bInitiative false add buffs here.
-            if(a != null&&!a.m_bInitiative)
+            if(aSkillData != null&&!aSkillData.m_bInitiative)
             {
-                foreach (BuffDataBase bff in a.arrSelfBaseBuff)
+                foreach (BuffDataBase aBuffData in aSkillData.arrSelfBaseBuff)
                 {
-                    BaseBuff aBuff = new BaseBuff(bff);
+                    BaseBuff aBuff = new BaseBuff(aBuffData);
                     m_aPlayerControl.AddBuff(aBuff);
                 }
             }

@@ -76,19 +76,17 @@ class PlayerManager : Singleton<PlayerManager>
                 Singleton<CommandManager>.Instance.VTriggerCommand(aDelEnemyWave);
             }
 
-            Cmd_BossSpawn cmd_BossSpawn = new Cmd_BossSpawn();
-            cmd_BossSpawn.bSpawn = false;
-            cmd_BossSpawn.bBoss = false;
-            cmd_BossSpawn.nID = a.nID;
+            Cmd_BossSpawn aCmd_BossSpawn = new Cmd_BossSpawn();
+            aCmd_BossSpawn.bSpawn = false;
+            aCmd_BossSpawn.bBoss = false;
+            aCmd_BossSpawn.nID = a.nID;
 
-            Singleton<CommandManager>.Instance.VTriggerCommand(cmd_BossSpawn);
+            Singleton<CommandManager>.Instance.VTriggerCommand(aCmd_BossSpawn);
         }
 
         m_ltControlBase.Remove(a);
         a.Release();
         Singleton<ResouceLoadManager>.Instance.DestroyObj(a.transform);
-       
-        a = null;
     }
 
     public override void Release()
@@ -125,7 +123,6 @@ class PlayerManager : Singleton<PlayerManager>
             BulletBase a = m_ltBulletBase[0];
             a.Release();
             Singleton<ResouceLoadManager>.Instance.DestroyObj(a.transform);
-            a = null;
         }
 
         m_ltBulletBase.Clear();
@@ -139,8 +136,8 @@ class PlayerManager : Singleton<PlayerManager>
         foreach (ControlBase a in m_ltControlBase)
         {
             // Inclusive distance test with no camp or death filter; only Self is left out.
-            float dc = Vector2.Distance(a.GetPos(), vPos);
-            if (dc <= fDistance && a != Self)
+            float fDis = Vector2.Distance(a.GetPos(), vPos);
+            if (fDis <= fDistance && a != Self)
                 ltControlBase.Add(a);
         }
 
@@ -158,11 +155,11 @@ class PlayerManager : Singleton<PlayerManager>
             // enemies, and null is returned when none is closer than fDistance.
             if (!a.bDie&&a.m_eCamp!= SelfControl.m_eCamp)
             {
-                float dc = Vector2.Distance(a.GetPos(), SelfControl.GetPos());
+                float fDis = Vector2.Distance(a.GetPos(), SelfControl.GetPos());
 
-                if (dc < fMinDis)
+                if (fDis < fMinDis)
                 {
-                    fMinDis = dc;
+                    fMinDis = fDis;
                     aControlBase = a;
                 }
             }
@@ -187,8 +184,8 @@ class PlayerManager : Singleton<PlayerManager>
         ControlBase aControlBase = GetNearEnemyControlBase(SelfControl, fDistance);
         if (null == aControlBase)
         {
-            // Vector2.zero with a null enemy means no enemy in range; the shown callers test the
-            // enemy rather than the vector.
+            // Vector2.zero with a null enemy means no enemy in range; callers test the enemy
+            // rather than the vector.
             return Vector2.zero;
         }
         enemy = aControlBase;

@@ -14,9 +14,9 @@ public class SaveData
     {
         nOpenCopeScene = 0;
         // Ids are appended without clearing, so calling Init twice duplicates the starting ids.
-        foreach (int aInitUnLoackSkill in PublicConst.ltInitOpenSkill)
+        foreach (int nSkillSN in PublicConst.ltInitOpenSkill)
         {
-            ltUnLoackSkill.Add(aInitUnLoackSkill);
+            ltUnLoackSkill.Add(nSkillSN);
         }
     }
 }
