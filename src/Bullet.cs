@@ -20,10 +20,9 @@ public class Bullet : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Vector3 Speed = Vector3.right * fSpeed;
         // Space.Self makes the object's rotation set the heading, and the step is fSpeed per
         // frame.
-        this.transform.Translate(Speed, Space.Self);
+        transform.Translate(Vector3.right * fSpeed, Space.Self);
     }
 
     public void SetOwn(T_PlayerType eOwn, ControlBase aControl)

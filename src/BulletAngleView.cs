@@ -33,11 +33,11 @@ public class BulletAngleView : BulletBaseView
     {
         base.Init();
 
-        float nOffsetAngle = (float)m_aBulletBaseViewData.nAngle / m_aBulletBaseViewData.nNum;
-        nOffsetAngle *= 2;
+        float fAngleStep = (float)m_aBulletBaseViewData.nAngle / m_aBulletBaseViewData.nNum;
+        fAngleStep *= 2;
         for (int i = 0; i < m_aBulletBaseViewData.nNum; i++)
         {
-            float fOffsetAngle = fStartAngle + i * nOffsetAngle - m_aBulletBaseViewData.nAngle;
+            float fOffsetAngle = fStartAngle + i * fAngleStep - m_aBulletBaseViewData.nAngle;
             GameObject aChild = SpawBullet(m_aBulletBaseViewData.strObjPath, transform.position, fOffsetAngle);
             aChild.transform.Translate(Vector3.right, Space.Self);
         }

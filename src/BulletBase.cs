@@ -195,11 +195,9 @@ public class BulletBase : MonoBehaviour
                 if (nBounceCount < nAllBounceCount)
                 {
                     //反弹处理
-                    Vector3 inDir = Vector3.zero;
-                    inDir = Vector3.Reflect(transform.TransformDirection(Vector3.right), contactPoint.normal);
+                    Vector3 inDir = Vector3.Reflect(transform.TransformDirection(Vector3.right), contactPoint.normal);
 
-                    Quaternion quater = Quaternion.FromToRotation(Vector3.right, inDir);
-                    transform.rotation = quater;
+                    transform.rotation = Quaternion.FromToRotation(Vector3.right, inDir);
                     nBounceCount++;
                     return true;
                 }

@@ -40,7 +40,7 @@ public class BulletContinue : BulletBase
         {
             return;
         }
-        if (null == com || com.m_eCamp == m_eCamp)
+        if (com.m_eCamp == m_eCamp)
         {
             return;
         }
@@ -68,7 +68,7 @@ public class BulletContinue : BulletBase
             return;
         }
         //判断阵营
-        if (null != com && com.m_eCamp == m_eCamp)
+        if (com.m_eCamp == m_eCamp)
         {
             return;
         }
@@ -135,12 +135,12 @@ public class BulletContinue : BulletBase
         }
         if (bMoveToCenter)
         {
-            Vector2 v1 = new Vector2(transform.position.x, transform.position.y);
+            Vector2 vCenter = new Vector2(transform.position.x, transform.position.y);
             foreach (var com in mapControlBase.Keys)
             {
-                Vector2 v2 = v1 - com.GetPos();
-                v2.Normalize();
-                com.MoveVector = (1.0f * v2);
+                Vector2 vDir = vCenter - com.GetPos();
+                vDir.Normalize();
+                com.MoveVector = (1.0f * vDir);
             }
         }
     }
@@ -171,11 +171,11 @@ public class BulletContinue : BulletBase
     public override void Release()
     {
         base.Release();
-        foreach (var Key in mapControlBase.Keys)
+        foreach (var com in mapControlBase.Keys)
         {
-            foreach (var buff in mapControlBase[Key])
+            foreach (var buff in mapControlBase[com])
             {
-                Key.DelBuff(buff);
+                com.DelBuff(buff);
             }
         }
         mapControlBase.Clear();

@@ -21,8 +21,8 @@ public class BulletPingPongMove : BulletBaseMove
         {//返回的过程中自动追踪释放技能的那个目标
             if(null != this.m_aBulletBase.m_aControl)
             {
-                Vector2 v2 = MyTools.GetAngleByTwoPos(this.transform.position, this.m_aBulletBase.m_aControl.transform.position);
-                fStartAngle = MyTools.GetAngleByDir(v2);
+                Vector2 vDir = MyTools.GetAngleByTwoPos(this.transform.position, this.m_aBulletBase.m_aControl.transform.position);
+                fStartAngle = MyTools.GetAngleByDir(vDir);
                 this.transform.rotation = Quaternion.Euler(new Vector3(0, 0, fStartAngle));
                 //小于1米 就返回消失
                 if(Vector2.Distance(this.transform.position, this.m_aBulletBase.m_aControl.transform.position)<=1f)

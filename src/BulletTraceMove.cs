@@ -11,9 +11,9 @@ public class BulletTraceMove : BulletBaseMove
 
     private void Update()
     {
-        Vector2 v2 = aEnemy.GetPos() - new Vector2(transform.position.x, transform.position.y);
-        float f = Vector2.SignedAngle(PublicConst.Right,v2);
-        this.transform.rotation = Quaternion.Euler(new Vector3(0, 0, f));
+        Vector2 vDir = aEnemy.GetPos() - new Vector2(transform.position.x, transform.position.y);
+        float fAngle = Vector2.SignedAngle(PublicConst.Right,vDir);
+        this.transform.rotation = Quaternion.Euler(new Vector3(0, 0, fAngle));
         Vector3 v = Vector3.right * fSpeed * PublicConst.fDeltaTime;
         this.transform.Translate(v, Space.Self);
     }
