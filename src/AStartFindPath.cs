@@ -55,8 +55,8 @@ public class AStartFindPath : Singleton<AStartFindPath>
 
     public List<NodeItem> FindingPath(Vector2 vStartPos, Vector2 vEndPos,float fR)
     {
-        NodeItem startNode = getItem(vStartPos); ;
-        NodeItem endNode = getItem(vEndPos); ;
+        NodeItem startNode = getItem(vStartPos);
+        NodeItem endNode = getItem(vEndPos);
 
         return FindingPath(startNode, endNode, fR);
         
@@ -393,8 +393,7 @@ public class AStartFindPath : Singleton<AStartFindPath>
         float fa = (vEnd.y - vStart.y) / (vEnd.x - vStart.x);
         float fb = vStart.y - fa * vStart.x;
 
-        // nType 0 gives y for a given x. Otherwise x = (y − fb) / fa, so y = 2 in that example
-        // gives x = 2.
+        // nType 0 gives y for a given x. Otherwise x = (y − fb) / fa.
         if (nType == 0)
         {
             //返回Y函数

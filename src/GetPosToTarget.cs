@@ -18,22 +18,21 @@ public class GetPosToTarget : BTActiveBase
     {
         if (null != aTarget.Value)
         {
-            // Beyond 4 units the owner closes in on a random point near the target using radius 2;
-            // within 4 units it takes a point around itself from GetRandomPosExcept with nRandomSR
+            // Beyond fViewDis (4 units) the owner closes in on a random point near the target using
+            // radius 2; within it, it takes a point around itself from GetRandomPosExcept with nRandomSR
             // and nRandomER.
-            if (Vector2.Distance(aTarget.Value.GetPos(), MyBehaviorTree.m_OwnControl.GetPos()) > 4f)
+            if (Vector2.Distance(aTarget.Value.GetPos(), MyBehaviorTree.m_OwnControl.GetPos()) > fViewDis)
             {
                 MoveToTargetPos.Value = MyTools.GetRandomPos(aTarget.Value.GetPos(), 2);
             }
             else
             {
-                Vector3 aa = MyTools.GetRandomPosExcept((Vector3)MyBehaviorTree.m_OwnControl.GetPos(), nRandomSR, nRandomER);
-                MoveToTargetPos.Value = aa;
+                MoveToTargetPos.Value = MyTools.GetRandomPosExcept(MyBehaviorTree.m_OwnControl.GetPos(), nRandomSR, nRandomER);
             }
             return TaskStatus.Success;
         }
-        NodeItem aCurNode2 = Singleton<MapManager>.Instance.GetRandomNode();
-        MoveToTargetPos.Value = aCurNode2.vPos;
+        NodeItem aRandomNode = Singleton<MapManager>.Instance.GetRandomNode();
+        MoveToTargetPos.Value = aRandomNode.vPos;
         return TaskStatus.Success;
     }
 }

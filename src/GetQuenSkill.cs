@@ -10,11 +10,11 @@ public class GetQuenSkill : BTActiveBase
 {
     public SharedInt nSkillID;
     public List<int> ltSkillSN;
-    private int n;
+    private int nCurIndex;
     public override TaskStatus OnUpdate()
     {
-        int nSKILLSN = QuenSkillSN();
-        BaseSkill baseSkill = MyBehaviorTree.m_OwnControl.GetSkillByIndex(nSKILLSN);
+        int nSkillSN = QuenSkillSN();
+        BaseSkill baseSkill = MyBehaviorTree.m_OwnControl.GetSkillByIndex(nSkillSN);
         if (null != baseSkill)
         {
             nSkillID.Value = baseSkill.m_nSkillId;
@@ -28,12 +28,12 @@ public class GetQuenSkill : BTActiveBase
     /// </summary>
     public int QuenSkillSN()
     {
-        if (n >= ltSkillSN.Count)
+        if (nCurIndex >= ltSkillSN.Count)
         {
-            n = 0;
+            nCurIndex = 0;
         }
-        int nSKILLSN = n;
-        n++;
-        return ltSkillSN[nSKILLSN];
+        int nIndex = nCurIndex;
+        nCurIndex++;
+        return ltSkillSN[nIndex];
     }
 }

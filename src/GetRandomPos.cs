@@ -18,8 +18,8 @@ public class GetRandomPos : BTActiveBase
             MoveToTargetPos.Value = MyTools.GetRandomPos(transform.position, nRandomR);
             return TaskStatus.Success;
         }
-        NodeItem aCurNode2 = Singleton<MapManager>.Instance.GetRandomNode();
-        MoveToTargetPos.Value = aCurNode2.vPos;
+        NodeItem aRandomNode = Singleton<MapManager>.Instance.GetRandomNode();
+        MoveToTargetPos.Value = aRandomNode.vPos;
         return TaskStatus.Success;
 
     }

@@ -13,8 +13,8 @@ public class GetSkillByDis : BTActiveBase
     public List<int> ltSkillSN;
     public override TaskStatus OnUpdate()
     {
-        Vector2 v = this.MyBehaviorTree.m_OwnControl.GetPos();
-        Vector2 dir = m_aTarget.Value.GetPos() - v;
+        Vector2 vOwnPos = this.MyBehaviorTree.m_OwnControl.GetPos();
+        Vector2 dir = m_aTarget.Value.GetPos() - vOwnPos;
         RaycastHit2D hit = Physics2D.Raycast(MyBehaviorTree.m_OwnControl.GetPos(), dir, this.TargetDis.Value, PublicConst.WallLayer);
         //先检查是不是在墙后面
         if (null != hit.collider)

@@ -44,8 +44,7 @@ public class MapManager : Singleton<MapManager>
                     bWall = false;
                 }
 
-                NodeItem aItem = new NodeItem(bWall, vPos, i, j);
-                map[i, j] = aItem;
+                map[i, j] = new NodeItem(bWall, vPos, i, j);
             }
         }
 
@@ -89,8 +88,6 @@ public class MapManager : Singleton<MapManager>
     //2D静态SDF
     public float SDFStatic(Vector2 p, out NodeItem SDFItem)
     {
-        float st = 0;
-
         NodeItem aCurItem = Singleton<AStartFindPath>.Instance.getItem(p);
         float fDist = 1;
         SDFItem = aCurItem;
@@ -100,7 +97,7 @@ public class MapManager : Singleton<MapManager>
 
         if (aCurItem.bWall)
         {//判断自己是不是处于一个障碍中
-            return st;
+            return 0;
         }
 
         NodeItem aTestItem = null;
@@ -130,9 +127,7 @@ public class MapManager : Singleton<MapManager>
         aTestItem = map[nCurX + 1, nCurY - 1];
         fDist = GetItemSDF(p, aTestItem, fDist, vSize, ref SDFItem);
 
-        st = fDist;
-
-        return st;
+        return fDist;
     }
     //计算Item的SDF
     private float GetItemSDF(Vector2 p, NodeItem aCurItem, float fDist, Vector2 _vSize, ref NodeItem SDFItem)

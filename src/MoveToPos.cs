@@ -45,18 +45,18 @@ public class MoveToPos : BTActiveBase
             MyBehaviorTree.m_OwnControl.GetCurMoveSpeedByNode(m_aCurNode);
             MyBehaviorTree.m_OwnControl.aCharacterRenderer.SetDirection(MyBehaviorTree.m_OwnControl.MoveVector);
             // 当前节点战力距离 减去 每帧距离
-            Vector2 v = (MyBehaviorTree.m_OwnControl.MoveVector * PublicConst.fDeltaTime);
+            Vector2 vFrameMove = MyBehaviorTree.m_OwnControl.MoveVector * PublicConst.fDeltaTime;
             // 到达当前点
-            float f = Vector2.Distance(MyBehaviorTree.m_OwnControl.GetPos(), m_aCurNode.vPos);
-            if (f <= v.magnitude || f <= fStopDis)
+            float fDist = Vector2.Distance(MyBehaviorTree.m_OwnControl.GetPos(), m_aCurNode.vPos);
+            if (fDist <= vFrameMove.magnitude || fDist <= fStopDis)
             {
                 m_aCurNode = null;
             }
 
             if (bStopNearTarget && null != aTarget.Value)
             {
-                f = Vector2.Distance(MyBehaviorTree.m_OwnControl.GetPos(), aTarget.Value.GetPos());
-                if (f < MyBehaviorTree.m_OwnControl.fAttackDis)
+                fDist = Vector2.Distance(MyBehaviorTree.m_OwnControl.GetPos(), aTarget.Value.GetPos());
+                if (fDist < MyBehaviorTree.m_OwnControl.fAttackDis)
                 {
                     m_aCurNode = null;
                     MyBehaviorTree.m_OwnControl.MoveVector = Vector2.zero;
@@ -80,10 +80,10 @@ public class MoveToPos : BTActiveBase
     /// </summary>
     private void SeekPath()
     {
-        NodeItem ed = Singleton<AStartFindPath>.Instance.getItem(MoveToTargetPos.Value);
-        NodeItem st = Singleton<AStartFindPath>.Instance.getItem(MyBehaviorTree.m_OwnControl.GetPos());
-        vEndPos = new Vector2(ed.x + 0.5f, ed.y + 0.5f);
-        ltNode = Singleton<AStartFindPath>.Instance.FindingPath(st, ed, MyBehaviorTree.m_OwnControl.fPlayerR);
+        NodeItem aEndNode = Singleton<AStartFindPath>.Instance.getItem(MoveToTargetPos.Value);
+        NodeItem aStartNode = Singleton<AStartFindPath>.Instance.getItem(MyBehaviorTree.m_OwnControl.GetPos());
+        vEndPos = new Vector2(aEndNode.x + 0.5f, aEndNode.y + 0.5f);
+        ltNode = Singleton<AStartFindPath>.Instance.FindingPath(aStartNode, aEndNode, MyBehaviorTree.m_OwnControl.fPlayerR);
         this.GetNextNode();
     }
 

@@ -56,10 +56,10 @@ public class Test : MonoBehaviour
         // Builds the box's local-to-world transform and inverts it, so the point is expressed
         // relative to the box's centre and rotation.
         Quaternion aQua = Quaternion.Euler(new Vector3(0, 0, fAngleZ));
-        Matrix4x4 WorldToLocalMatrix4x4 = Matrix4x4.TRS(vC, aQua, Vector3.one);
-        Matrix4x4 aMatrix4x4 = WorldToLocalMatrix4x4.inverse;
-        var dd = aMatrix4x4.MultiplyPoint(vP);
-        Vector2 p = new Vector2(dd.x, dd.y);
+        Matrix4x4 aLocalToWorld = Matrix4x4.TRS(vC, aQua, Vector3.one);
+        Matrix4x4 aWorldToLocal = aLocalToWorld.inverse;
+        var vLocalPoint = aWorldToLocal.MultiplyPoint(vP);
+        Vector2 p = new Vector2(vLocalPoint.x, vLocalPoint.y);
 
         // Treats _vSize as half-extents. The result is negative inside the box and zero on its
         // edge.
@@ -75,22 +75,20 @@ public class Test : MonoBehaviour
    public Vector2 GetInclineBoxGradient(Vector2 p,  Vector2 vC, float fAngleZ)
    {
         Quaternion aQua = Quaternion.Euler(new Vector3(0, 0, fAngleZ));
-        Matrix4x4 WorldToLocalMatrix4x4 = Matrix4x4.TRS(vC, aQua, Vector3.one);
-        Matrix4x4 aMatrix4x4 = WorldToLocalMatrix4x4.inverse;
-        var dd = aMatrix4x4.MultiplyPoint(p);
-        Vector2 dd1 = new Vector2(dd.x, dd.y);
+        Matrix4x4 aLocalToWorld = Matrix4x4.TRS(vC, aQua, Vector3.one);
+        Matrix4x4 aWorldToLocal = aLocalToWorld.inverse;
+        var vLocalPoint = aWorldToLocal.MultiplyPoint(p);
+        Vector2 vLocal = new Vector2(vLocalPoint.x, vLocalPoint.y);
 
 
-        Vector2 d =new Vector2(Mathf.Abs(dd1.x), Mathf.Abs(dd1.y)) ;
+        Vector2 d =new Vector2(Mathf.Abs(vLocal.x), Mathf.Abs(vLocal.y)) ;
 
-        Vector2 s = new Vector2(Mathf.Sign(dd1.x), Mathf.Sign(dd1.y));
+        Vector2 s = new Vector2(Mathf.Sign(vLocal.x), Mathf.Sign(vLocal.y));
 
         if (d.x>0&& d.y>0)
         {
             return (d * s).normalized;
         }
-
-        d = new Vector2(Mathf.Abs(d.x), Mathf.Abs(d.y));
 
         float r = Mathf.Max(d.x, d.y);
         return (new Vector2(r == d.x ? 1 : 0, r == d.y ? 1 : 0)*s).normalized;

@@ -56,7 +56,7 @@ public class TrashAICom : AIComBase
             if (null != aTargetCom)
             {
                 //计算目标角度
-                Vector2 angle = Singleton<PlayerManager>.Instance.GetAngleByTwoControl(m_OwnControl, Singleton<PlayerManager>.Instance.PlayerControlCom);
+                Vector2 angle = Singleton<PlayerManager>.Instance.GetAngleByTwoControl(m_OwnControl, aTargetCom);
                 m_OwnControl.UseSkill(aSkill, angle, aTargetCom, m_OwnControl.GetPos());
             }
             fCD = fSkillIntervalCD;

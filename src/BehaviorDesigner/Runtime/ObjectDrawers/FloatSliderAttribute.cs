@@ -8,6 +8,6 @@ namespace BehaviorDesigner.Runtime.ObjectDrawers
     {
         public float min, max;
 
-        public FloatSliderAttribute(float min, float max) : base() { this.min = min; this.max = max; }
+        public FloatSliderAttribute(float min, float max) { this.min = min; this.max = max; }
     }
 }

@@ -8,6 +8,6 @@ namespace BehaviorDesigner.Runtime.ObjectDrawers
     {
         public int min, max;
 
-        public IntSliderAttribute(int min, int max):base() { this.min = min; this.max = max; }
+        public IntSliderAttribute(int min, int max) { this.min = min; this.max = max; }
     }
 }
