@@ -34,13 +34,13 @@ public class HurtFontTween : MonoBehaviour
         }
     }
 
-    public void Show(Vector3 vPos,float fValue, int n, string strDes)
+    public void Show(Vector3 vPos,float fValue, int nType, string strDes)
     {
         fValue = (int)fValue;
 
-        switch (n)
+        switch (nType)
         {
-            case 0:
+            case (int)Cmd_ShowHurtValue.HurtType.E_Normal:
                 {
                     m_aMessage.color = UnityEngine.Color.white;
 
@@ -55,7 +55,7 @@ public class HurtFontTween : MonoBehaviour
                     m_aMessage.text = "-" + fValue.ToString();
                 }
                 break;
-            case 1:
+            case (int)Cmd_ShowHurtValue.HurtType.E_Crit:
                 {
                     m_aMessage.color = UnityEngine.Color.red;
 
@@ -70,7 +70,7 @@ public class HurtFontTween : MonoBehaviour
                     m_aMessage.text = "-" + fValue.ToString();
                 }
                 break;
-            case 2:
+            case (int)Cmd_ShowHurtValue.HurtType.E_Add:
                 {
                     vStartPos = vPos;
                     m_aMessage.color = UnityEngine.Color.green;
@@ -79,7 +79,7 @@ public class HurtFontTween : MonoBehaviour
                     m_aMessage.text = "+" + fValue.ToString();
                 }
                 break;
-            case 3:
+            case (int)Cmd_ShowHurtValue.HurtType.E_Spe:
                 {
                     float fY = UnityEngine.Random.Range(0.5f, 1.5f);
                     float fX = UnityEngine.Random.Range(-1f, 1f);
@@ -95,8 +95,7 @@ public class HurtFontTween : MonoBehaviour
                 break;
         }
 
-        var anchoredPosition = Singleton<UIManager>.Instance.WorldToLocalPointInRectangle(vPos);
-        aRectTransform.anchoredPosition = anchoredPosition;
+        aRectTransform.anchoredPosition = Singleton<UIManager>.Instance.WorldToLocalPointInRectangle(vPos);
 
 
         TweenPlayer.PlayTween(m_aMessage.gameObject);

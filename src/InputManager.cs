@@ -20,17 +20,17 @@ public class InputManager : MonoBehaviour
 
         m_aAttack1.onDown.AddListener(() => { AttackDown(1); });
         m_aAttack1.onPressed.AddListener(() => { AttackPressed(1); });
-        m_aAttack1.onPressedValue.AddListener((arg0) => { AttackPressedValue(1, arg0); });
+        m_aAttack1.onPressedValue.AddListener((fPressedTime) => { AttackPressedValue(1, fPressedTime); });
         m_aAttack1.onUp.AddListener(() => { AttackUp(1); });
 
         m_aAttack2.onDown.AddListener(() => { AttackDown(2); });
         m_aAttack2.onPressed.AddListener(() => { AttackPressed(2); });
-        m_aAttack2.onPressedValue.AddListener((arg0) => { AttackPressedValue(2, arg0); });
+        m_aAttack2.onPressedValue.AddListener((fPressedTime) => { AttackPressedValue(2, fPressedTime); });
         m_aAttack2.onUp.AddListener(() => { AttackUp(2); });
 
         m_aAttack3.onDown.AddListener(() => { AttackDown(3); });
         m_aAttack3.onPressed.AddListener(() => { AttackPressed(3); });
-        m_aAttack3.onPressedValue.AddListener((arg0) => { AttackPressedValue(3, arg0); });
+        m_aAttack3.onPressedValue.AddListener((fPressedTime) => { AttackPressedValue(3, fPressedTime); });
         m_aAttack3.onUp.AddListener(() => { AttackUp(3); });
 
     }
@@ -60,11 +60,11 @@ public class InputManager : MonoBehaviour
         Singleton<CommandManager>.Instance.VQueueCommand(aCmd);
     }
 
-    void AttackPressedValue(int nIndex, float arg0)
+    void AttackPressedValue(int nIndex, float fPressedTime)
     {
         Cmd_AttackPressedValue aCmd = new Cmd_AttackPressedValue();
         aCmd.nAttackIndex = nIndex;
-        aCmd.fPressedTime = arg0;
+        aCmd.fPressedTime = fPressedTime;
         Singleton<CommandManager>.Instance.VQueueCommand(aCmd);
     }
 

@@ -19,7 +19,7 @@ internal class LobbyUI : UILogicBase
     {
         base.InitLoadSucceeObj();
         m_UIDev = m_UIObj.GetComponent<LobbyUIDev>();
-        m_UIDev.StartGameEvent = new System.Action(StartGameEvent);
+        m_UIDev.StartGameEvent = StartGameEvent;
     }
 
     public override void OnUIOpen()

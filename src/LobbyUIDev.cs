@@ -129,9 +129,9 @@ public class LobbyUIDev : UIDevBase
         m_aCurSelectSkill = null;
         m_aBG.SetActive(false);
         m_aCurSkill.gameObject.SetActive(false);
-        foreach(var lbms in ltSelectSkill)
+        foreach(var aMiniSkillButton in ltSelectSkill)
         {
-            lbms.PlayeShake(false);
+            aMiniSkillButton.PlayeShake(false);
         }
 
         TweenPlayer.PlayTweenBack(m_aLeftDownTweenPlayer);
@@ -172,22 +172,22 @@ public class LobbyUIDev : UIDevBase
         for (int i = 0; i < Singleton<AllSkillData>.Instance.ltCopeSceneData.Count; i++)
         {
 
-            var Obj = Singleton<ResouceLoadManager>.Instance.LoadObj(strCopeScenePath);
-            var CopeSceneButton = Obj.GetComponent<CopeSceneButton>();
-            Obj.transform.SetParent(m_aCopeSceneContent.transform, false);
+            var aCopeSceneObj = Singleton<ResouceLoadManager>.Instance.LoadObj(strCopeScenePath);
+            var aCopeSceneButton = aCopeSceneObj.GetComponent<CopeSceneButton>();
+            aCopeSceneObj.transform.SetParent(m_aCopeSceneContent.transform, false);
             bool bLock = false;
             if (i > Singleton<GameData>.Instance.m_aSaveData.nOpenCopeScene)
             {
                 bLock = true;
             }
-            CopeSceneButton.SetData(i, Singleton<AllSkillData>.Instance.ltCopeSceneData[i], bLock);
+            aCopeSceneButton.SetData(i, Singleton<AllSkillData>.Instance.ltCopeSceneData[i], bLock);
             if (i == 0)
             {
                 m_nCurCopeSceneIndex = i;
             }
-            CopeSceneButton.OnClickEvent = OnCopeSceneButtonClick;
+            aCopeSceneButton.OnClickEvent = OnCopeSceneButtonClick;
 
-            ltCopeSceneButton.Add(CopeSceneButton);
+            ltCopeSceneButton.Add(aCopeSceneButton);
         }
     }
 
@@ -217,15 +217,15 @@ public class LobbyUIDev : UIDevBase
         {
             if (!Singleton<GameData>.Instance.m_aSaveData.ltSelectSkill.Contains(Singleton<AllSkillData>.Instance.PlayerSkill[i].nSN) )
             {
-                var SkillButton = Singleton<ResouceLoadManager>.Instance.LoadObj(strPath);
-                var LobbySkillButton = SkillButton.GetComponent<LobbySkillButton>();
+                var aSkillButtonObj = Singleton<ResouceLoadManager>.Instance.LoadObj(strPath);
+                var aLobbySkillButton = aSkillButtonObj.GetComponent<LobbySkillButton>();
                 var bLock = !Singleton<GameData>.Instance.m_aSaveData.ltUnLoackSkill.Contains(Singleton<AllSkillData>.Instance.PlayerSkill[i].nSN);
-                SkillButton.transform.SetParent(m_aSkillContent.transform, false);
-                LobbySkillButton.SetData(Singleton<AllSkillData>.Instance.PlayerSkill[i], bLock);
-                LobbySkillButton.m_aTggle.group = m_aToggleGroup;
-                LobbySkillButton.OnUserButtonEvent = OnUserButtonEvent;
+                aSkillButtonObj.transform.SetParent(m_aSkillContent.transform, false);
+                aLobbySkillButton.SetData(Singleton<AllSkillData>.Instance.PlayerSkill[i], bLock);
+                aLobbySkillButton.m_aTggle.group = m_aToggleGroup;
+                aLobbySkillButton.OnUserButtonEvent = OnUserButtonEvent;
 
-                ltToggle.Add(LobbySkillButton);
+                ltToggle.Add(aLobbySkillButton);
             }
 
   
@@ -293,9 +293,9 @@ public class LobbyUIDev : UIDevBase
         m_aCurSelectSkill = obj;
         m_aCurSkill.SetData(m_aCurSelectSkill.m_aSkillData, false);
         m_aCurSkill.gameObject.SetActive(true);
-        foreach (var lbms in ltSelectSkill)
+        foreach (var aMiniSkillButton in ltSelectSkill)
         {
-            lbms.PlayeShake(true);
+            aMiniSkillButton.PlayeShake(true);
         }
 
         TweenPlayer.PlayTween(m_aLeftDownTweenPlayer);

@@ -68,8 +68,8 @@ public class MainUI : UILogicBase
         {
             if (aCmd_BossSpawn.bSpawn)
             {
-                var m_aBossData = Singleton<PlayerManager>.Instance.BossControl.m_aPlayerData;
-                m_UIDev.InitEnemyData(m_aBossData.CurMaxHP, m_aBossData.CurHP, m_aBossData.CurMaxMP, m_aBossData.CurMP);
+                var aBossData = Singleton<PlayerManager>.Instance.BossControl.m_aPlayerData;
+                m_UIDev.InitEnemyData(aBossData.CurMaxHP, aBossData.CurHP, aBossData.CurMaxMP, aBossData.CurMP);
             }
             m_UIDev.ShowBossHP(aCmd_BossSpawn.bSpawn);
 
@@ -112,16 +112,16 @@ public class MainUI : UILogicBase
 
     private void HandleShowGoToNextScene(IEngineCommandData cmd)
     {
-        var aCmd_HandleShowGoToNextScene = cmd as Cmd_ShowGoToNextScene;
-        m_UIDev.ShowSelectBuff(aCmd_HandleShowGoToNextScene.ltBuffDataBase, aCmd_HandleShowGoToNextScene.nIndex);
-        m_UIDev.SetLayer(aCmd_HandleShowGoToNextScene.nIndex + 1);
+        var aCmd_ShowGoToNextScene = cmd as Cmd_ShowGoToNextScene;
+        m_UIDev.ShowSelectBuff(aCmd_ShowGoToNextScene.ltBuffDataBase, aCmd_ShowGoToNextScene.nIndex);
+        m_UIDev.SetLayer(aCmd_ShowGoToNextScene.nIndex + 1);
         RemoveAllMonsterHP();
     }
 
     private void HandleShowHurtValue(IEngineCommandData cmd)
     {
-        var aCmd_HandleShowHurtValue = cmd as Cmd_ShowHurtValue;
-        m_UIDev?.ShowHurtValue(aCmd_HandleShowHurtValue.vPos, aCmd_HandleShowHurtValue.fValue,aCmd_HandleShowHurtValue.strDes, (int)aCmd_HandleShowHurtValue.nType);
+        var aCmd_ShowHurtValue = cmd as Cmd_ShowHurtValue;
+        m_UIDev?.ShowHurtValue(aCmd_ShowHurtValue.vPos, aCmd_ShowHurtValue.fValue,aCmd_ShowHurtValue.strDes, (int)aCmd_ShowHurtValue.nType);
     }
 
     private void HandlePlayerVictory(IEngineCommandData cmd)
@@ -194,9 +194,9 @@ public class MainUI : UILogicBase
 
             if (Singleton<PlayerManager>.Instance.BossControl != null)
             {
-                var mBossData = Singleton<PlayerManager>.Instance.BossControl.m_aPlayerData;
-                m_UIDev.SetBCurHP(mBossData.CurHP);
-                m_UIDev.SetBCurMP(mBossData.CurMP);
+                var aBossData = Singleton<PlayerManager>.Instance.BossControl.m_aPlayerData;
+                m_UIDev.SetBCurHP(aBossData.CurHP);
+                m_UIDev.SetBCurMP(aBossData.CurMP);
             }
             m_UIDev.SetAttack((int)aBaseData.CurAttack);
             m_UIDev.SetDefense((int)aBaseData.CurDefense);

@@ -168,7 +168,7 @@ public class MainUIDev : UIDevBase
     {
         joystick.visible = false;
         Skilljoystick.visible = false;
-        m_aArrows.gameObject.SetActive(false);
+        m_aArrows.SetActive(false);
         m_aSelectBuffDev.gameObject.SetActive(true);
         m_aSelectBuffDev.InitData(ltBuffDataBase, nLayer);
     }
@@ -224,8 +224,8 @@ public class MainUIDev : UIDevBase
         // The panel's parent is enabled first, because the panel cannot show while its parent is
         // inactive. Victory is hidden so that only one result is shown.
         m_aDefeat.transform.parent.gameObject.SetActive(true);
-        m_aDefeat.gameObject.SetActive(true);
-        m_aVictory.gameObject.SetActive(false);
+        m_aDefeat.SetActive(true);
+        m_aVictory.SetActive(false);
         Singleton<AudioManager>.Instance.PlaySound("Prefer/Sound/CombatFail");
     }
 
@@ -239,8 +239,8 @@ public class MainUIDev : UIDevBase
         // The victory text uses the current scene's name.
         m_aVictoryText.text = "【"+PublicConst.m_aCurCopeScene.strName+"】，通关！";
         m_aVictory.transform.parent.gameObject.SetActive(true);
-        m_aVictory.gameObject.SetActive(true);
-        m_aDefeat.gameObject.SetActive(false);
+        m_aVictory.SetActive(true);
+        m_aDefeat.SetActive(false);
         Singleton<AudioManager>.Instance.PlaySound("Prefer/Sound/CombatVictory");
     }
 
@@ -326,7 +326,7 @@ public class MainUIDev : UIDevBase
     }
 
 
-    public  void ShowHurtValue( Vector3 vPos,float fValue,string strDes,int n=0)
+    public  void ShowHurtValue( Vector3 vPos,float fValue,string strDes,int nType=0)
     {
         // If the pool is empty, no number is shown for this hit.
         HurtFontTween aHurtFontTween = GetHurtFontTween();
@@ -335,7 +335,7 @@ public class MainUIDev : UIDevBase
             // Sets the handler that returns the object to the pool once it turns itself off.
             aHurtFontTween.OnDisableEvent = OnHurtFontTweenDisableEvent;
             aHurtFontTween.gameObject.SetActive(true);
-            aHurtFontTween.Show(vPos, fValue,n,strDes);
+            aHurtFontTween.Show(vPos, fValue,nType,strDes);
         }
     }
 
@@ -418,7 +418,7 @@ public class MainUIDev : UIDevBase
         // Hides the aim controls, reports the final aim with the pressed skill id, then clears
         // both values so the next press starts fresh.
         Skilljoystick.gameObject.SetActive(false);
-        m_aArrows.gameObject.SetActive(false);
+        m_aArrows.SetActive(false);
         SkillJoystick?.Invoke(SkillInputVector, nAttackID,true);
 
         SkillInputVector = Vector2.zero;
@@ -428,12 +428,12 @@ public class MainUIDev : UIDevBase
     private void AttackUp(int nID)
     {
     }
-    private void AttackPressedValue(int nID, float arg0)
+    private void AttackPressedValue(int nID, float fPressedTime)
     {
         // Queues the button's hold time together with the skill id.
         Cmd_AttackPressedValue cmd = new Cmd_AttackPressedValue();
         cmd.nAttackIndex = nID;
-        cmd.fPressedTime = arg0;
+        cmd.fPressedTime = fPressedTime;
         Singleton<CommandManager>.Instance.VQueueCommand(cmd);
     }
 
@@ -462,9 +462,9 @@ public class MainUIDev : UIDevBase
                 // Moves the aim joystick onto the pressed button so the drag starts at the thumb.
                 Skilljoystick.gameObject.transform.position= aSkillButtonCom.transform.position;
                 Skilljoystick.visible = true;
-                m_aArrows.gameObject.SetActive(true);
+                m_aArrows.SetActive(true);
                 Vector3 vPos = Camera.main.WorldToScreenPoint(Singleton<PlayerManager>.Instance.PlayerControlCom.transform.position);
-                m_aArrows.gameObject.transform.position = vPos;
+                m_aArrows.transform.position = vPos;
 
                 m_aArrows.transform.rotation = Quaternion.Euler(0, 0, Singleton<PlayerManager>.Instance.PlayerControlCom.m_aCurSkill.fStartAngle);
 
@@ -482,7 +482,7 @@ public class MainUIDev : UIDevBase
         // therefore still the ones sent.
         aSkillButton.m_aButton.onDown.AddListener(() => AttackDown(aSkillButton.nSkillID));
         aSkillButton.m_aButton.onPressed.AddListener(() => AttackPressed(aSkillButton.nSkillID));
-        aSkillButton.m_aButton.onPressedValue.AddListener((arg0) => AttackPressedValue(aSkillButton.nSkillID, arg0));
+        aSkillButton.m_aButton.onPressedValue.AddListener((fPressedTime) => AttackPressedValue(aSkillButton.nSkillID, fPressedTime));
         aSkillButton.m_aButton.onUp.AddListener(() => AttackUp(aSkillButton.nSkillID));
 
     }

@@ -21,8 +21,7 @@ public class MonsterHP : MonoBehaviour
     {
         // Raises the bar by 2 units on Y so that it sits above the monster.
         vPos += new Vector3(0, 2, 0);
-        Vector2 posi = Singleton<UIManager>.Instance.WorldToLocalPointInRectangle(vPos);
-        aRectTransform.anchoredPosition = posi;
+        aRectTransform.anchoredPosition = Singleton<UIManager>.Instance.WorldToLocalPointInRectangle(vPos);
         m_aHP.value = fCurHP / fMaxHP;
     }
 }

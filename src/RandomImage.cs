@@ -14,10 +14,10 @@ public class RandomImage : MonoBehaviour
     public List<Sprite> ltSprite = new List<Sprite>();
     public void Start()
     {
-        int count = this.ltSprite.Count;
-        // The int overload of Range excludes the upper bound, so indices run from 0 to count-1,
+        int nCount = this.ltSprite.Count;
+        // The int overload of Range excludes the upper bound, so indices run from 0 to nCount-1,
         // and the list needs at least one sprite.
-        int random = UnityEngine.Random.Range(0, count);
-        GetComponent<Image>().sprite = this.ltSprite[random];
+        int nIndex = UnityEngine.Random.Range(0, nCount);
+        GetComponent<Image>().sprite = this.ltSprite[nIndex];
     }
 }

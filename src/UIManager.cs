@@ -51,12 +51,12 @@ public class UIManager : Singleton<UIManager>
         UIRootRectTransform = m_aUIRoot.GetComponent<RectTransform>();
         m_aUICamera = UIRootCanvas.worldCamera;
         m_aHideParent = GameObject.FindGameObjectWithTag("Hide").transform;
-        m_aHUDParent = m_aUIRoot.transform.Find("HUDParent");
-        m_aMenuParent = m_aUIRoot.transform.Find("MenuParent");
-        m_aPopUIParent = m_aUIRoot.transform.Find("PopUIParent");
-        m_aMsgBoxParent = m_aUIRoot.transform.Find("MsgBoxParent");
-        m_aLoadingParent = m_aUIRoot.transform.Find("LoadingParent");
-        m_aTopParent = m_aUIRoot.transform.Find("TopParent");
+        m_aHUDParent = m_aUIRoot.Find("HUDParent");
+        m_aMenuParent = m_aUIRoot.Find("MenuParent");
+        m_aPopUIParent = m_aUIRoot.Find("PopUIParent");
+        m_aMsgBoxParent = m_aUIRoot.Find("MsgBoxParent");
+        m_aLoadingParent = m_aUIRoot.Find("LoadingParent");
+        m_aTopParent = m_aUIRoot.Find("TopParent");
     }
 
 
@@ -132,10 +132,10 @@ public class UIManager : Singleton<UIManager>
     /// </summary>
     public Sprite SetSpriteFromSpriteAtlas(string SpriteAtlasPath)
     {
-        string[] ltPath = SpriteAtlasPath.Split(':');
-        if (ltPath.Length == 2)
+        string[] arrPath = SpriteAtlasPath.Split(':');
+        if (arrPath.Length == 2)
         {
-            return SetSpriteFromSpriteAtlas(ltPath[0], ltPath[1]);
+            return SetSpriteFromSpriteAtlas(arrPath[0], arrPath[1]);
         }
         return null;
     }
@@ -165,10 +165,10 @@ public class UIManager : Singleton<UIManager>
         }
 
 
-        string[] ltPath = strQuality.Split(':');
-        if (ltPath.Length == 2)
+        string[] arrPath = strQuality.Split(':');
+        if (arrPath.Length == 2)
         {
-            return SetSpriteFromSpriteAtlas(ltPath[0], ltPath[1]);
+            return SetSpriteFromSpriteAtlas(arrPath[0], arrPath[1]);
         }
         return null;
     }
@@ -202,10 +202,10 @@ public class UIManager : Singleton<UIManager>
     /// </summary>
     public SpriteAtlas GetSpriteAsset(string SpriteAtlasPath)
     {
-        string[] ltPath = SpriteAtlasPath.Split(':');
-        if (ltPath.Length == 2 && m_mapSpriteAtlas.ContainsKey(ltPath[0]))
+        string[] arrPath = SpriteAtlasPath.Split(':');
+        if (arrPath.Length == 2 && m_mapSpriteAtlas.ContainsKey(arrPath[0]))
         {
-            return m_mapSpriteAtlas[ltPath[0]];
+            return m_mapSpriteAtlas[arrPath[0]];
         }
         return null;
     }
